@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+
+using MMO.Common.Mathv;
+
+namespace MMO.Common.World
+{
+    public interface ISceneObject
+    {
+        string Type { get; }
+        int Id { get; }
+        Vec3 Pos { get; }
+        Vec3 RotEuler { get; }
+        ISceneObject Parent { get; }
+        bool Updatable { get; }
+
+		bool Enabled { get; set;}
+
+        void Init(Dictionary<byte, object> properties);
+        void OnUpdate();
+
+        /// <summary>
+        /// Property keys are bytes despite the parameter name strName; SetProperty reports success
+        /// as a bool.
+        /// </summary>
+        bool IsHaveProperty(byte strName);
+        bool SetProperty(byte strName, object val);
+
+        object GetProperty(byte strName);
+
+		SceneObjectSerializeWrapper ToSerialize();
+		void FromSerialize(SceneObjectSerializeWrapper wrapper);
+	}
+}

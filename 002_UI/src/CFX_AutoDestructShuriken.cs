@@ -1,0 +1,37 @@
+using UnityEngine;
+using System.Collections;
+
+[RequireComponent (typeof(ParticleSystem))]
+public class CFX_AutoDestructShuriken : MonoBehaviour
+{
+	public bool OnlyDeactivate;
+	
+	void OnEnable()
+	{
+		StartCoroutine("CheckIfAlive");
+	}
+	
+	/// <summary>
+	/// Polls every 0.5 s. IsAlive(true) includes child systems, so the object goes only after all
+	/// of them have finished.
+	/// </summary>
+	IEnumerator CheckIfAlive ()
+	{
+		ParticleSystem ps = GetComponent<ParticleSystem>();
+		while(ps != null)
+		{
+			yield return new WaitForSeconds(0.5f);
+			if(!ps.IsAlive(true))
+			{	
+				if(OnlyDeactivate)
+				{
+					gameObject.SetActive(false);
+				}
+				else
+					GameObject.Destroy(gameObject);
+				break;
+			}
+		}
+	}
+
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class CFX_AutodestructWhenNoChildren : MonoBehaviour
+{
+
+	void Update () {
+	
+		// Checked every frame, so an object that starts with no children is destroyed at once.
+		if (transform.childCount == 0)
+			Destroy(gameObject);
+	}
+}

@@ -1,0 +1,141 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UI
+{
+	/// <summary>
+	/// Button whose child RectTransforms drop 9 units while pressed, but only when the transition
+	/// is SpriteSwap. m_bInAnim tracks whether the content is currently shifted, so every -9 is
+	/// matched by exactly one +9.
+	/// </summary>
+	public class ButtonContentAnimator : Button
+	{
+		private bool m_bPressed;
+		private bool m_bInAnim;
+		private AudioSource m_audio;
+
+		protected override void Awake ()
+		{
+			base.Awake();
+			m_audio = gameObject.GetComponent<AudioSource>();
+
+			if (m_audio == null)
+			{
+				m_audio = gameObject.AddComponent<AudioSource>();
+			}
+		
+			m_audio.playOnAwake = false;
+			m_audio.clip = LevelObjects.Factory.Instance.m_audioButton;
+		}
+
+		public override void OnPointerDown (PointerEventData eventData)
+		{
+			// Set before the loop so a later exit or up restores the offset even if nothing moved.
+			m_bPressed = true;
+			m_bInAnim = true;
+			for (int i = 0; i < transform.childCount; i++)
+			{
+				// If the button turns non-interactable between down and up, the shift is skipped
+				// on one side only and the content stays offset.
+				if (!interactable)
+				{
+					break;
+				}
+
+				var child = transform.GetChild(i);
+				var image = child as RectTransform;
+				if (image != null)
+				{
+					if (transition == Transition.SpriteSwap)
+					{
+						image.localPosition += new Vector3(0, -9, 0);
+					}
+				}
+			}
+			base.OnPointerDown(eventData);
+		}
+
+		public override void OnPointerEnter (PointerEventData eventData)
+		{
+			// Re-entering while still held shifts the content down again, but only if an exit
+			// undid the first shift.
+			if (m_bPressed && !m_bInAnim)
+			{
+				m_bInAnim = true;
+				for (int i = 0; i < transform.childCount; i++)
+				{
+					if (!interactable)
+					{
+						break;
+					}
+				
+					var child = transform.GetChild(i);
+					var image = child as RectTransform;
+					if (image != null)
+					{
+						if (transition == Transition.SpriteSwap)
+						{
+							image.localPosition += new Vector3(0, -9, 0);
+						}
+					}
+				}
+			}
+			base.OnPointerEnter(eventData);
+		}
+
+		public override void OnPointerExit (PointerEventData eventData)
+		{
+			if (m_bPressed && m_bInAnim)
+			{
+				m_bInAnim = false;
+				for (int i = 0; i < transform.childCount; i++)
+				{
+					if (!interactable)
+					{
+						break;
+					}
+				
+					var child = transform.GetChild(i);
+					var image = child as RectTransform;
+					if (image != null)
+					{
+						if (transition == Transition.SpriteSwap)
+						{
+							image.localPosition += new Vector3(0, 9, 0);
+						}
+					}
+				}
+			}
+			base.OnPointerExit(eventData);
+		}
+
+		public override void OnPointerUp (PointerEventData eventData)
+		{
+			// Cleared on every release; m_bInAnim alone decides whether the +9 is owed.
+			m_bPressed = false;
+			if (m_bInAnim)
+			{
+				m_bInAnim = false;
+				for (int i = 0; i < transform.childCount; i++)
+				{
+					if (!interactable)
+					{
+						break;
+					}
+				
+					var child = transform.GetChild(i);
+					var image = child as RectTransform;
+					if (image != null)
+					{
+						if (transition == Transition.SpriteSwap)
+						{
+							image.localPosition += new Vector3(0, 9, 0);
+						}
+					}
+				}
+			}
+			base.OnPointerUp(eventData);
+		}
+	}
+}
