@@ -18,8 +18,8 @@ namespace MMO.Common.Operations
         public override EType OpType { get { return EType.Login; } }
         
         /// <summary>
-        /// Members take implicit values 0 to 3, which fit the byte m_loginFrom; reordering them
-        /// changes every number.
+        /// Members take implicit values 0 to 4, which fit the byte m_loginFrom; reordering them
+        /// changes every number. FROM_NONE is a device login with no outside account.
         /// </summary>
         public enum ELoginFrom
         {
@@ -27,6 +27,7 @@ namespace MMO.Common.Operations
             GAME_CENTER,
             PASSWORD,
             PASSWORD_REGISTRATION,
+            FROM_NONE,
         }
 
         /// <summary>

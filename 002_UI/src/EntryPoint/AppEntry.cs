@@ -56,20 +56,20 @@ namespace EntryPoint
         // Обновляем состояние сетевого профиля Rc
         private void RcNetUpdate()
         {
-            MMO.Client.Unity.Reseption.RcClient.Instance.OnUpdate();
+            Reseption.RcClient.Instance.OnUpdate();
     
             if (
-                MMO.Client.Unity.Reseption.RcClient.Instance != null && MMO.Client.Unity.Reseption.RcClient.Instance.Rc != null
+                Reseption.RcClient.Instance != null && Reseption.RcClient.Instance.Rc != null
             )
             {
                 // m_bIsConnected latches true once the connection is first seen up, so a later
                 // drop is treated as a disconnect.
-                if (m_bIsConnected == false && MMO.Client.Unity.Reseption.RcClient.Instance.Rc.IsConnected == true)
+                if (m_bIsConnected == false && Reseption.RcClient.Instance.Rc.IsConnected == true)
                 {
-                    m_bIsConnected = MMO.Client.Unity.Reseption.RcClient.Instance.Rc.IsConnected;
+                    m_bIsConnected = Reseption.RcClient.Instance.Rc.IsConnected;
                 }
 
-                if (m_bIsConnected == true && MMO.Client.Unity.Reseption.RcClient.Instance.Rc.IsConnected == false)
+                if (m_bIsConnected == true && Reseption.RcClient.Instance.Rc.IsConnected == false)
                 {
                     OnApplicationQuit();
                 }
@@ -87,7 +87,7 @@ namespace EntryPoint
         {
             if (paused == false)   
             {
-                if (m_bIsConnected == true && MMO.Client.Unity.Reseption.RcClient.Instance.Rc.IsConnected == false)
+                if (m_bIsConnected == true && Reseption.RcClient.Instance.Rc.IsConnected == false)
                 {
                     OnApplicationQuit();
                 }
@@ -96,7 +96,7 @@ namespace EntryPoint
             {
                 // On pause, remember the connection state so that resuming can detect a drop that
                 // happened while paused.
-                m_bIsConnected = MMO.Client.Unity.Reseption.RcClient.Instance.Rc.IsConnected;
+                m_bIsConnected = Reseption.RcClient.Instance.Rc.IsConnected;
             }
         }
 

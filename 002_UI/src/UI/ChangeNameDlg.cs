@@ -1,6 +1,5 @@
 using MMO.Client.Unity.Operations;
 using MMO.Common;
-using MMO.Common.Operations;
 using Reseption;
 using UnityEngine;
 using UnityEngine.UI;

@@ -452,9 +452,9 @@ public class StartScreen : MonoBehaviour
     {
 		MMO.Client.Unity.Operations.Login.Handler loginHandler = handler as MMO.Client.Unity.Operations.Login.Handler;
 
-		// Only a NEW login type counts as success. RET_SUCCESS with any other type falls to the
+		// Only an eNORMAL login type counts as success. SUCCESS with any other type falls to the
 		// failure branch.
-		if(retCode == EOpRet.RET_SUCCESS && loginHandler.Response.m_eLoginType == ELoginType.NEW)
+		if(retCode == EOpRet.SUCCESS && loginHandler.Response.m_eLoginType == ELoginType.eNORMAL)
 		{
             Client.SendEventHit("Start", "LoginSuccess", "LoginSuccess");
 
@@ -482,13 +482,13 @@ public class StartScreen : MonoBehaviour
 
             Debug.Log("Login FAULED, code:" + retCode.ToString());
 
-			// On a VERSION failure only the connecting dialog is closed. Any other failure type
+			// On an ePROTOCOL_ERROR failure only the connecting dialog is closed. Any other failure type
 			// leaves it open.
-			if(loginHandler.Response.m_eLoginType == ELoginType.VERSION)
+			if(loginHandler.Response.m_eLoginType == ELoginType.ePROTOCOL_ERROR)
 			{
 				SetConnectionState(false);
 			}
-			else if (loginHandler.Response.m_eLoginType == ELoginType.INTERNET)
+			else if (loginHandler.Response.m_eLoginType == ELoginType.eFAULED)
 			{
 				SetConnectionState(false);
 				m_loginFauled.gameObject.SetActive(true);

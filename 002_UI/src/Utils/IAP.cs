@@ -264,7 +264,7 @@ namespace Utils
             if (transaction.productId == GOLDS_PACK_BIG || transaction.productId == "ios.cube.bigbox") { money = 2500; }
             if (transaction.productId == "cube.ultrabox") { money = 10000; }
             if (transaction.productId == "starter_pack") { money = 777; }
-            Reseption.Rc.Instance.TryBuyMoney(money, transaction.orderId, transaction.signature,
+            Reseption.RcClient.Instance.Rc.TryBuyMoney(money, transaction.orderId, transaction.signature,
             (IOperationHandler handler, EOpRet retCode) =>
             {
                 Cl2Sv_BuyGolds.Handler realHandler = handler as Cl2Sv_BuyGolds.Handler;
