@@ -12,6 +12,8 @@ namespace Sql2Cs
             m_val = val;
         }
         public T Value { get { return m_val; } set { m_val = value; } }
+        /// <summary>True when the column holds SQL NULL; Value is then meaningless.</summary>
+        public bool IsNull { get; set; }
 
         private T m_val;
     }

@@ -1,0 +1,12 @@
+namespace MMO.Client.Unity.GameStates
+{
+	/// <summary>
+	/// The state of the game-server connection.
+	/// </summary>
+	public enum GameState
+	{
+		Disconnected,
+		Connecting,
+		Connected,
+	}
+}

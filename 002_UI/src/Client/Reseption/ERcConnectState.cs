@@ -1,0 +1,9 @@
+namespace MMO.Client.Unity.Reseption
+{
+	public enum ERcConnectState
+	{
+		CS_DISCONNECTED,
+		CS_CONNECTING,
+		CS_CONNECTED,
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace UI
+{
+	/// <summary>
+	/// Account panel of the hangar menu.
+	/// </summary>
+	public class AccountMainInfoView : MonoBehaviour
+	{
+	}
+}

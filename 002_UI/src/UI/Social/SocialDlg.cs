@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace UI.Social
+{
+	/// <summary>
+	/// Chat panel of the hangar menu.
+	/// </summary>
+	public class SocialDlg : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace UI
+{
+	/// <summary>
+	/// Vehicle list panel ("replacement") of the hangar.
+	/// </summary>
+	public class VehicleLevelListContoller : MonoBehaviour
+	{
+	}
+}
