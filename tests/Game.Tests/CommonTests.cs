@@ -33,7 +33,7 @@ namespace Game.Tests
 		public void EventAndRequestTravelThroughTheirDictionaries()
 		{
 			var db = new EventDb();
-			var handler = Data.ReadData(db, new ItemMoved(2, "tank-1", 1.5f, -2f, 0.5f, 0f, true).To());
+			var handler = MMO.Common.NetData.Data.ReadData(db, new ItemMoved(2, "tank-1", 1.5f, -2f, 0.5f, 0f, true).To());
 			Assert.True(handler.Exec());
 			Assert.Equal("tank-1", db.m_received[0].m_itemId);
 			Assert.Equal(-2f, db.m_received[0].m_fSvPosY);
@@ -70,7 +70,7 @@ namespace Game.Tests
 		{
 			var data = new ItemMoved().To();
 			data.Remove(254);
-			Assert.Null(Data.ReadData(new EventDb(), data));
+			Assert.Null(MMO.Common.NetData.Data.ReadData(new EventDb(), data));
 		}
 
 		[Fact]
