@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 using UnityEngine;
 
@@ -38,5 +39,36 @@ namespace MMO.Client.Unity
 
 		public event Action<Item, ItemMoved> Moved;
 		public event Action<Item, Vector3> LookingTo;
+
+		internal void SetProperties(Dictionary<byte, object> values)
+		{
+			object value;
+			if (values.TryGetValue((byte)ItemFields.Team, out value))
+			{
+				Team = (int)value;
+			}
+			if (values.TryGetValue((byte)ItemFields.Ai, out value))
+			{
+				IsAi = (bool)value;
+			}
+		}
+
+		// The server's positions are on the ground plane: its x and y are the world's x and z.
+		internal void OnMoved(ItemMoved moved)
+		{
+			Position = new Vector3(moved.m_fSvPosX, Position.y, moved.m_fSvPosY);
+			if (Moved != null)
+			{
+				Moved(this, moved);
+			}
+		}
+
+		internal void OnLookingTo(Vector3 point)
+		{
+			if (LookingTo != null)
+			{
+				LookingTo(this, point);
+			}
+		}
 	}
 }

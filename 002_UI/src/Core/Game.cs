@@ -283,7 +283,7 @@ namespace Core
             {
                 Debug.LogError("OMG: " + strModel);
                 Factory.Instance.DumpPoolInfo();
-                this.OnItemAdded(game, item);
+                return;
             }
 
             itemView.AttachTo(item);
@@ -505,6 +505,10 @@ namespace Core
         {
             if (OnGameEndResult != null)
                 OnGameEndResult(iWinnerTeam, arPlayersInfo);
+
+            StocksController.BattleCounter++;
+            EndGame();
+            UIManager.Instance().LoadScene("MainHangar");
         }
 
         // Количество убийств локального игрока

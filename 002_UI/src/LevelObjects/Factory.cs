@@ -8,8 +8,9 @@ using UI.Hangar.Equipment;
 namespace LevelObjects
 {
     /// <summary>
-    /// Scene singleton with the prefabs, sprites, colours and sounds of the game. Battle objects
-    /// and effects come from pools: one per prefab, an object is reused once it is no longer in use.
+    /// Scene singleton with the prefabs, sprites, colours and sounds of the game. Effects and the
+    /// battle objects whose prefab has an ObjectInPool come from pools: one per prefab, an object
+    /// is reused once it is no longer in use.
     /// </summary>
     public class Factory : MonoBehaviour
     {
@@ -135,6 +136,13 @@ namespace LevelObjects
             if (prefab == null)
             {
                 throw new System.ArgumentException("Factory has no prefab for " + what);
+            }
+            // A prefab without ObjectInPool is not pooled: a new object each time.
+            if (prefab.GetComponent<ObjectInPool>() == null)
+            {
+                Transform tr = (Transform)Instantiate(prefab, pos, prefab.rotation);
+                tr.gameObject.SetActive(true);
+                return tr;
             }
             return Take(prefab, pos, prefab.rotation).transform;
         }

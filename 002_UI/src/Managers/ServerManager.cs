@@ -1,15 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Net;
-using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using Core;
+using ExitGames.Client.Photon;
+using Reseption;
 using UI;
+using UnityEngine;
 
 namespace Managers
 {
 	/// <summary>
-	/// A game server the player can choose: address "host:port", shown name and ping in ms.
+	/// A region the player can choose: its host name (a HostArea value), shown name and ping in ms.
 	/// </summary>
 	public class HostInfo
 	{
@@ -19,15 +22,18 @@ namespace Managers
 	}
 
 	/// <summary>
-	/// The game server in use (stored in the settings) and the ones offered to choose from.
+	/// The region host chosen on the start screen (stored in PlayerPrefs) and the reception address
+	/// resolved from it; the port is the stored host setting's.
 	/// </summary>
 	public class ServerManager
 	{
-		/// <summary>Ping shown for a server that does not answer.</summary>
+		/// <summary>The start screen's key of the region host (StartScreen.RegionHost).</summary>
+		const string REGION_HOST_KEY = "REGION_HOST_NAME";
+		/// <summary>Ping shown for a host that does not answer.</summary>
 		const int NO_ANSWER_PING = 999;
 
-		// Address -> name of the known servers; the stored address is offered as well.
-		static readonly Dictionary<string, string> s_hosts = new Dictionary<string, string> { { "game.example:5040", "RUS" } };
+		/// <summary>The start screen's regular region hosts (StartScreen.s_regularHosts).</summary>
+		static readonly string[] s_regularHosts = { "region-one.example", "region-two.example" };
 
 		static ServerManager s_instance;
 
@@ -43,90 +49,127 @@ namespace Managers
 			}
 		}
 
-		/// <summary>
-		/// The chosen server's address; a new one must be resolved again.
-		/// </summary>
+		/// <summary>The chosen region host; a new one must be resolved again.</summary>
 		public string HostArea
 		{
-			get { return GameSettings.SettingsDataStorage.m_host; }
+			get { return PlayerPrefs.GetString(REGION_HOST_KEY, s_regularHosts[0]); }
 			set
 			{
-				GameSettings.SaveSetting(data => { data.m_host = value; return data; });
+				PlayerPrefs.SetString(REGION_HOST_KEY, value);
+				PlayerPrefs.Save();
 				IpIsDeterminated = false;
 			}
 		}
 
-		/// <summary>True once the chosen server's host name has been resolved to an address.</summary>
+		/// <summary>True once HostArea has been resolved into the reception address.</summary>
 		public bool IpIsDeterminated { get; private set; }
 
+		/// <summary>Resolves HostArea and points RcClient's settings at it.</summary>
 		public void DeterminateIp()
 		{
-			try
+			IPAddress ip = Resolve(HostArea);
+			if (ip != null)
 			{
-				IpIsDeterminated = Dns.GetHostAddresses(HostArea.Split(':')[0]).Length > 0;
+				RcClient.Instance.Settings.ServerAddress = ip + ":" + Port;
 			}
-			catch (SocketException)
-			{
-				IpIsDeterminated = false;
-			}
+			IpIsDeterminated = ip != null;
 		}
 
 		/// <summary>
-		/// Pings every offered server and hands them over keyed by address.
+		/// Measures each known region host (the regular ones and the chosen one) by timing a
+		/// connect to its reception port, and hands them over keyed by host.
 		/// </summary>
 		public void PingServers(Action<Dictionary<string, HostInfo>> onDone)
 		{
-			Dictionary<string, HostInfo> hosts = new Dictionary<string, HostInfo>();
-			foreach (KeyValuePair<string, string> host in s_hosts)
+			List<string> hosts = new List<string>(s_regularHosts);
+			if (!hosts.Contains(HostArea))
 			{
-				hosts[host.Key] = new HostInfo { m_host = host.Key, m_name = host.Value };
+				hosts.Add(HostArea);
 			}
-			string current = HostArea;
-			if (!hosts.ContainsKey(current))
+			Dictionary<string, HostInfo> infos = new Dictionary<string, HostInfo>();
+			foreach (string host in hosts)
 			{
-				hosts[current] = new HostInfo { m_host = current, m_name = current };
+				infos[host] = new HostInfo { m_host = host, m_name = host, m_ping = PingMs(host + ":" + Port) };
 			}
-			foreach (HostInfo host in hosts.Values)
-			{
-				host.m_ping = PingMs(host.m_host.Split(':')[0]);
-			}
-			onDone(hosts);
+			onDone(infos);
 		}
 
-		/// <summary>
-		/// The server chooser is in the options: they are shown when the stored server cannot be
-		/// found.
-		/// </summary>
+		/// <summary>Offers the region choice (in the options) when none was stored yet.</summary>
 		public void TryToShowHostChooseWindow()
 		{
-			if (!IpIsDeterminated)
-			{
-				DeterminateIp();
-			}
-			if (!IpIsDeterminated)
+			if (!PlayerPrefs.HasKey(REGION_HOST_KEY))
 			{
 				UIManager.Instance().ShowOptions();
 			}
 		}
 
-		static int PingMs(string host)
+		static string Port
 		{
+			get
+			{
+				string host = GameSettings.SettingsDataStorage.m_host;
+				return host.Substring(host.LastIndexOf(':') + 1);
+			}
+		}
+
+		static IPAddress Resolve(string host)
+		{
+			IPAddress ip;
+			if (IPAddress.TryParse(host, out ip))
+			{
+				return ip;
+			}
 			try
 			{
-				using (Ping ping = new Ping())
+				IPAddress[] addresses = Dns.GetHostAddresses(host);
+				foreach (IPAddress address in addresses)
 				{
-					PingReply reply = ping.Send(host, 1000);
-					if (reply.Status == IPStatus.Success)
+					if (address.AddressFamily == AddressFamily.InterNetwork)
 					{
-						return (int)reply.RoundtripTime;
+						return address;
 					}
 				}
+				return addresses.Length > 0 ? addresses[0] : null;
 			}
 			catch (Exception)
 			{
-				// Unknown host, or no ping on this system.
+				return null;
 			}
-			return NO_ANSWER_PING;
+		}
+
+		static int PingMs(string address)
+		{
+			PingListener listener = new PingListener();
+			PhotonPeer peer = new PhotonPeer(listener, ConnectionProtocol.Udp);
+			Stopwatch watch = Stopwatch.StartNew();
+			if (!peer.Connect(address, RcClient.Instance.Settings.ApplicationName))
+			{
+				return NO_ANSWER_PING;
+			}
+			while (listener.m_status == null && watch.ElapsedMilliseconds < NO_ANSWER_PING)
+			{
+				peer.Service();
+			}
+			int ping = (int)watch.ElapsedMilliseconds;
+			peer.Disconnect();
+			return listener.m_status == StatusCode.Connect ? Math.Min(ping, NO_ANSWER_PING) : NO_ANSWER_PING;
+		}
+
+		class PingListener : IPhotonPeerListener
+		{
+			public StatusCode? m_status;
+
+			public void DebugReturn(DebugLevel level, string message) {}
+			public void OnOperationResponse(OperationResponse operationResponse) {}
+			public void OnEvent(EventData eventData) {}
+
+			public void OnStatusChanged(StatusCode statusCode)
+			{
+				if (m_status == null)
+				{
+					m_status = statusCode;
+				}
+			}
 		}
 	}
 }

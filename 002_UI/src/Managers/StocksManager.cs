@@ -1,10 +1,15 @@
 using System;
 using System.Collections.Generic;
+using MMO.Client.Unity.Operations;
+using MMO.Client.Unity.Reseption;
+using MMO.Common;
+using Reseption;
+using UI;
 
 namespace Managers
 {
 	/// <summary>
-	/// The special offers (stocks) running now, by stock id.
+	/// The special offers (stocks) running now, by stock id, as the reception tells them.
 	/// </summary>
 	public class StocksManager
 	{
@@ -24,16 +29,18 @@ namespace Managers
 			}
 		}
 
-		/// <summary>Null until the list is known.</summary>
+		/// <summary>Null until the reception has told the list.</summary>
 		public List<int> ActiveStocks { get; private set; }
 
 		/// <summary>
-		/// The reception's list (Cl2Rc_GetActiveStocks) is not asked for yet: the client has no
-		/// wrapper for that operation, so no stock is running.
+		/// Asks the reception for the list once it is connected (now, or on the next connect
+		/// while the list is not known).
 		/// </summary>
 		public void Init()
 		{
-			ActiveStocks = new List<int>();
+			RcClient.Instance.OnChangeConnectState -= OnChangeConnectState;
+			RcClient.Instance.OnChangeConnectState += OnChangeConnectState;
+			OnChangeConnectState(RcClient.Instance.ConnectState);
 		}
 
 		public bool TryPickRandomStock(out int stockId)
@@ -45,6 +52,35 @@ namespace Managers
 			}
 			stockId = ActiveStocks[m_random.Next(ActiveStocks.Count)];
 			return true;
+		}
+
+		void OnChangeConnectState(ERcConnectState state)
+		{
+			if (state == ERcConnectState.CS_CONNECTED && ActiveStocks == null)
+			{
+				Ask(true);
+			}
+		}
+
+		/// <summary>
+		/// A refusal is asked again once: the login may have been sent just after the request.
+		/// </summary>
+		void Ask(bool again)
+		{
+			Cl2Rc_GetActiveStocks.SendRequest(RcClient.Instance.Rc, (handler, ret) =>
+			{
+				if (ret != EOpRet.SUCCESS)
+				{
+					if (again)
+					{
+						Ask(false);
+					}
+					return;
+				}
+				Cl2Rc_GetActiveStocks.Response response = ((Cl2Rc_GetActiveStocks.Handler)handler).Response;
+				ActiveStocks = new List<int>(response.m_stocks ?? new int[0]);
+				StocksController.ActiveStockTimeOver = DateTime.UtcNow.AddSeconds(response.m_secondsLeft);
+			});
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Reseption;
 using UI.Extensions;
 using UnityEngine;
 using UnityEngine.Events;
@@ -9,7 +10,7 @@ namespace UI
 {
 	/// <summary>
 	/// The scene's UI service: modal dialogs made from the prefabs set in the inspector, the
-	/// process indicator and scene loading. Found in the scene (made if the scene has none).
+	/// process indicator and scene loading. Found in the scene.
 	/// </summary>
 	public class UIManager : MonoBehaviour
 	{
@@ -27,11 +28,6 @@ namespace UI
 			if (s_instance == null)
 			{
 				s_instance = FindObjectOfType<UIManager>();
-			}
-
-			if (s_instance == null)
-			{
-				s_instance = new GameObject("UIManager").AddComponent<UIManager>();
 			}
 
 			return s_instance;
@@ -86,14 +82,20 @@ namespace UI
 			}
 		}
 
-		public void ShowDialogOfLackCoins(int count)
+		/// <summary>
+		/// Says how many coins (Rc.Golds) are missing for the price.
+		/// </summary>
+		public void ShowDialogOfLackCoins(int price)
 		{
-			ShowTextDialog(string.Format(LocalizedText.GetText("MSG.NOT_ENOUGH_COINS"), count), 3f);
+			ShowTextDialog(string.Format(LocalizedText.GetText("MSG.NOT_ENOUGH_COINS"), price - RcClient.Instance.Rc.Golds), 3f);
 		}
 
-		public void ShowDialogOfLackCubes(int count)
+		/// <summary>
+		/// Says how many cubes (Rc.Money) are missing for the price.
+		/// </summary>
+		public void ShowDialogOfLackCubes(int price)
 		{
-			ShowTextDialog(string.Format(LocalizedText.GetText("MSG.NOT_ENOUGH_CUBES"), count), 3f);
+			ShowTextDialog(string.Format(LocalizedText.GetText("MSG.NOT_ENOUGH_CUBES"), price - RcClient.Instance.Rc.Money), 3f);
 		}
 
 		public void ShowTextDialog(string header, string text)

@@ -8,5 +8,7 @@ namespace MMO.Client.Unity.GameStates
 		Disconnected,
 		Connecting,
 		Connected,
+		/// <summary>Entered the world: the avatar and the items come.</summary>
+		InWorld,
 	}
 }

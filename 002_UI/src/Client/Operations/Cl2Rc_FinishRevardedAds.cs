@@ -17,7 +17,17 @@ namespace MMO.Client.Unity.Operations
 			Handler handler = new Handler();
 			handler.Request.m_token = token;
 			handler.Request.m_bNoReward = noReward;
-			handler.Send(rc.Operations, EType.Cl2Rc_FinishRevardedAds, callback);
+			handler.Send(rc.Operations, EType.Cl2Rc_FinishRevardedAds, (h, ret) =>
+			{
+				if (ret == EOpRet.SUCCESS && handler.Response.m_bSuccess)
+				{
+					rc.SetMoney(rc.Money, handler.Response.m_iGolds);
+				}
+				if (callback != null)
+				{
+					callback(h, ret);
+				}
+			});
 		}
 	}
 }

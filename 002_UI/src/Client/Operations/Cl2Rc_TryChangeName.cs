@@ -16,7 +16,18 @@ namespace MMO.Client.Unity.Operations
 		{
 			Handler handler = new Handler();
 			handler.Request.m_name = name;
-			handler.Send(rc.Operations, EType.Cl2Rc_TryChangeName, callback);
+			handler.Send(rc.Operations, EType.Cl2Rc_TryChangeName, (h, ret) =>
+			{
+				if (ret == EOpRet.SUCCESS && handler.Response.m_iErrorCode == 0)
+				{
+					rc.UserName = name;
+					rc.SetMoney(handler.Response.m_money, rc.Golds);
+				}
+				if (callback != null)
+				{
+					callback(h, ret);
+				}
+			});
 		}
 	}
 }

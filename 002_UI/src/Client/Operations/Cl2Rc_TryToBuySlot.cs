@@ -26,6 +26,7 @@ namespace MMO.Client.Unity.Operations
 			{
 				if (ret == EOpRet.SUCCESS && handler.Response.m_success)
 				{
+					rc.SetMoney(handler.Response.m_money, handler.Response.m_gold);
 					rc.SetEquipmentSlots(itemId, handler.Response.m_slots);
 				}
 				if (callback != null)

@@ -17,16 +17,17 @@ namespace MMO.Client.Unity.Operations
 			Handler handler = new Handler();
 			handler.Request.m_iStarterPackId = starterPackId;
 			handler.Request.m_strOrder = order;
+			handler.Request.m_strTransaction = order;
 			handler.Request.m_strToken = token;
 			handler.Send(rc.Operations, EType.Cl2Rc_TryToBuyStarterPack, (h, ret) =>
 			{
+				if (ret == EOpRet.SUCCESS && handler.Response.m_bSuccess)
+				{
+					rc.OnStarterPackBought(handler.Response);
+				}
 				if (callback != null)
 				{
 					callback(h, ret);
-				}
-				if (ret == EOpRet.SUCCESS && handler.Response.m_bSuccess)
-				{
-					rc.OnStarterPackBought();
 				}
 			});
 		}

@@ -16,7 +16,17 @@ namespace MMO.Client.Unity.Operations
 		{
 			Handler handler = new Handler();
 			handler.Request.m_step = step;
-			handler.Send(rc.Operations, EType.Cl2Rc_TryToGetChainAward, callback);
+			handler.Send(rc.Operations, EType.Cl2Rc_TryToGetChainAward, (h, ret) =>
+			{
+				if (ret == EOpRet.SUCCESS && handler.Response.m_success)
+				{
+					rc.OnChainAward(step, handler.Response.m_viewAds);
+				}
+				if (callback != null)
+				{
+					callback(h, ret);
+				}
+			});
 		}
 	}
 }

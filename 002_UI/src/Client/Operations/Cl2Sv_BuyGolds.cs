@@ -17,8 +17,19 @@ namespace MMO.Client.Unity.Operations
 			Handler handler = new Handler();
 			handler.Request.m_iGolds = golds;
 			handler.Request.m_strOrder = order;
+			handler.Request.m_strTransaction = order;
 			handler.Request.m_strToken = token;
-			handler.Send(rc.Operations, EType.Cl2Sv_BuyGolds, callback);
+			handler.Send(rc.Operations, EType.Cl2Sv_BuyGolds, (h, ret) =>
+			{
+				if (ret == EOpRet.SUCCESS && handler.Response.m_bSuccess)
+				{
+					rc.SetMoney(handler.Response.m_iMoney, handler.Response.m_iGolds);
+				}
+				if (callback != null)
+				{
+					callback(h, ret);
+				}
+			});
 		}
 	}
 }

@@ -24,6 +24,7 @@ namespace MMO.Client.Unity.Operations
 			handler.Request.m_deviceId = deviceId;
 			handler.Request.m_deviceInfo = deviceInfo;
 			handler.Request.m_loginFrom = (byte)loginFrom;
+			handler.Request.m_version = int.Parse(PROTOCOL_ID);
 			handler.Send(rc.Operations, EType.Login, (h, ret) =>
 			{
 				// The failures are the negative login types.

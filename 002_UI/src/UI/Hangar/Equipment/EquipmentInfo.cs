@@ -1,4 +1,5 @@
 using MMO.Common.Operations;
+using Reseption;
 using StaticData;
 
 namespace UI.Hangar.Equipment
@@ -20,12 +21,12 @@ namespace UI.Hangar.Equipment
 		public int ConditionUpgradeValue { get; internal set; }
 
 		/// <summary>
-		/// Whether the vehicle may carry it now. Rc keeps no upgrade levels of the vehicles yet, so
-		/// only equipment that needs no upgrade counts as available.
+		/// Whether the vehicle may carry it now: its upgrade of the condition's type has reached
+		/// the condition's level.
 		/// </summary>
 		public bool Avaliable
 		{
-			get { return ConditionUpgradeValue <= 0; }
+			get { return RcClient.Instance.Rc.UpgradeManager.GetLevel(m_vehicleId, ConditionUpgradeType) >= ConditionUpgradeValue; }
 		}
 	}
 }

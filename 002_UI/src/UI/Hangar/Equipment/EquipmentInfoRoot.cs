@@ -5,7 +5,7 @@ using StaticData;
 namespace UI.Hangar.Equipment
 {
 	/// <summary>
-	/// A vehicle's equipment (StaticDb's equipment rows of the vehicle, in id order) and the kinds
+	/// A vehicle's equipment (StaticDb's equipment rows of the vehicle, in table order) and the kinds
 	/// of its equipment slots.
 	/// </summary>
 	public class EquipmentInfoRoot
