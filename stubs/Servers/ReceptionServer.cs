@@ -59,6 +59,8 @@ namespace Servers
 		public int StartGolds = 100;
 		public int StartVehicle = 1;
 		public int MaxEquipmentSlots = 4;
+		/// <summary>The protocol id the server speaks; a login with another one is refused.</summary>
+		public string ProtocolId = MMO.Common.Operations.Login.PROTOCOL_ID;
 
 		private readonly List<Account> m_accounts = new List<Account>();
 		private int m_lastItemId;
@@ -237,7 +239,7 @@ namespace Servers
 		{
 			Login.Response response = new Login.Response();
 			Account account;
-			if (request.m_protocol != MMO.Common.Operations.Login.PROTOCOL_ID)
+			if (request.m_protocol != ProtocolId)
 			{
 				response.m_eLoginType = ELoginType.ePROTOCOL_ERROR;
 				return response;

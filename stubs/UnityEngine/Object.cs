@@ -176,6 +176,12 @@ namespace UnityEngine
 			}
 			bool k;
 			Array a = v as Array;
+			if (a != null && a.Rank > 1)
+			{
+				// Unity serializes one-dimensional arrays only: the clone keeps its own.
+				keep = true;
+				return null;
+			}
 			if (a != null)
 			{
 				Array r = Array.CreateInstance(t.GetElementType(), a.Length);
