@@ -60,8 +60,7 @@ namespace UnityEngine.UI
 		{
 			None,
 			ColorTint,
-			SpriteSwap,
-			Animation
+			SpriteSwap
 		}
 
 		private Transition m_transition = Transition.ColorTint;
@@ -130,15 +129,6 @@ namespace UnityEngine.UI
 		public ButtonClickedEvent onClick
 		{
 			get { return m_onClick; }
-		}
-
-		/// <summary>A click: raises onClick when the button is active and interactable.</summary>
-		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (interactable && enabled && gameObject.activeInHierarchy)
-			{
-				m_onClick.Invoke();
-			}
 		}
 	}
 

@@ -95,7 +95,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Application.Log(Text(message), "", LogType.Log); }
-		public static void LogWarning(object message) { Application.Log(Text(message), Environment.StackTrace, LogType.Warning); }
 		public static void LogError(object message) { Application.Log(Text(message), Environment.StackTrace, LogType.Error); }
 		public static void LogException(Exception exception) { Application.Log(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception); }
 
@@ -145,7 +144,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
 
 		public static void Save()
 		{
@@ -188,9 +186,6 @@ namespace UnityEngine
 		public static int touchCount { get { return s_touches.Length; } }
 		public static Touch GetTouch(int index) { return s_touches[index]; }
 		public static bool GetKeyDown(KeyCode key) { return s_keysDown.Contains(key); }
-
-		/// <summary>Stand-in: the key counts as pressed down during the next EngineLoop.Step.</summary>
-		public static void SetKeyDown(KeyCode key) { s_keysDown.Add(key); }
 
 		internal static void Reset()
 		{

@@ -65,11 +65,9 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		bool m_sleeping;
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
-		public void Sleep() { m_sleeping = true; }
-		public bool IsSleeping() { return m_sleeping; }
+		public void Sleep() { }
 	}
 
 	public class Collision

@@ -123,6 +123,9 @@ namespace UnityEngine
 			if (m_destroyed)
 				return;
 			foreach (Component c in m_components.ToArray())
+				if (c is MonoBehaviour)
+					((MonoBehaviour)c).SendDestroy();
+			foreach (Component c in m_components.ToArray())
 				if (!(c is Transform))
 					c.DestroyNow();
 			foreach (Transform child in m_transform.m_children.ToArray())
@@ -169,7 +172,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled { get { return m_enabled && m_gameObject.activeInHierarchy; } }
 
 		internal virtual void EnabledChanged()
 		{
@@ -200,7 +202,6 @@ namespace UnityEngine
 			get { return m_parent == null ? m_localPosition : m_parent.position + m_localPosition; }
 			set { m_localPosition = m_parent == null ? value : value - m_parent.position; }
 		}
-		public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
 		public Quaternion rotation
 		{
 			get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
@@ -241,7 +242,6 @@ namespace UnityEngine
 				PropagateActive(!wasActive);
 		}
 
-		public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
 
 		public void SetSiblingIndex(int index)
 		{

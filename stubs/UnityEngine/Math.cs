@@ -241,7 +241,6 @@ namespace UnityEngine
 	{
 		static System.Random s_random = new System.Random();
 
-		public static void InitState(int seed) { s_random = new System.Random(seed); }
 
 		/// <summary>A float in [min, max] (both included).</summary>
 		public static float Range(float min, float max) { return min + (float)s_random.NextDouble() * (max - min); }

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool m_awoken, m_enabledSent, m_started;
+		internal bool m_awoken, m_enabledSent, m_started, m_destroySent;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
 
@@ -112,13 +112,23 @@ namespace UnityEngine
 				SendDisable();
 		}
 
+		// OnDisable and OnDestroy, once; a destroyed GameObject sends them to all its behaviours
+		// before it removes any, so OnDestroy still finds the other components.
+		internal void SendDestroy()
+		{
+			if (m_destroySent)
+				return;
+			m_destroySent = true;
+			BecameInactive();
+			if (m_awoken)
+				Messages.Send(this, Messages.OnDestroy);
+		}
+
 		internal override void DestroyNow()
 		{
 			if (m_destroyed)
 				return;
-			BecameInactive();
-			if (m_awoken)
-				Messages.Send(this, Messages.OnDestroy);
+			SendDestroy();
 			base.DestroyNow();
 			EngineLoop.s_behaviours.Remove(this);
 			EngineLoop.s_pendingStart.Remove(this);
@@ -129,8 +139,8 @@ namespace UnityEngine
 	internal static class Messages
 	{
 		internal const int Awake = 0, OnEnable = 1, Start = 2, Update = 3, LateUpdate = 4, OnDisable = 5, OnDestroy = 6,
-			OnApplicationQuit = 7, OnApplicationPause = 8;
-		static readonly string[] s_names = { "Awake", "OnEnable", "Start", "Update", "LateUpdate", "OnDisable", "OnDestroy", "OnApplicationQuit", "OnApplicationPause" };
+			OnApplicationQuit = 7;
+		static readonly string[] s_names = { "Awake", "OnEnable", "Start", "Update", "LateUpdate", "OnDisable", "OnDestroy", "OnApplicationQuit" };
 		static readonly Dictionary<Type, MethodInfo[]> s_cache = new Dictionary<Type, MethodInfo[]>();
 
 		internal static MethodInfo Find(Type type, string name, int parameters)
@@ -149,7 +159,7 @@ namespace UnityEngine
 			{
 				methods = new MethodInfo[s_names.Length];
 				for (int i = 0; i < methods.Length; i++)
-					methods[i] = Find(target.GetType(), s_names[i], i == OnApplicationPause ? 1 : 0);
+					methods[i] = Find(target.GetType(), s_names[i], 0);
 				s_cache[target.GetType()] = methods;
 			}
 			return methods[message] == null ? null : Call(target, methods[message], args.Length == 0 ? null : args);
@@ -245,33 +255,29 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		internal static double s_time, s_unscaledTime;
-		internal static float s_deltaTime, s_unscaledDeltaTime, s_smoothDeltaTime;
+		internal static double s_time;
+		internal static float s_deltaTime, s_smoothDeltaTime;
 		internal static int s_frameCount;
 		static float s_timeScale = 1f;
 
 		public static float time { get { return (float)s_time; } }
 		public static float deltaTime { get { return s_deltaTime; } }
 		public static float smoothDeltaTime { get { return s_smoothDeltaTime; } }
-		public static float unscaledTime { get { return (float)s_unscaledTime; } }
-		public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
 		public static float timeScale { get { return s_timeScale; } set { s_timeScale = value; } }
 		public static int frameCount { get { return s_frameCount; } }
 
 		internal static void Advance(float dt)
 		{
-			s_unscaledDeltaTime = dt;
 			s_deltaTime = dt * s_timeScale;
 			s_time += s_deltaTime;
-			s_unscaledTime += dt;
 			s_frameCount++;
 			s_smoothDeltaTime = s_frameCount == 1 ? s_deltaTime : s_smoothDeltaTime + (s_deltaTime - s_smoothDeltaTime) * 0.2f;
 		}
 
 		internal static void Reset()
 		{
-			s_time = s_unscaledTime = 0;
-			s_deltaTime = s_unscaledDeltaTime = s_smoothDeltaTime = 0f;
+			s_time = 0;
+			s_deltaTime = s_smoothDeltaTime = 0f;
 			s_frameCount = 0;
 			s_timeScale = 1f;
 		}
@@ -338,14 +344,6 @@ namespace UnityEngine
 			PlayerPrefs.s_values = null;
 			Resources.s_loaded.Clear();
 			SceneManager.s_activeScene = "";
-		}
-
-		/// <summary>Stand-in for the OS pausing/resuming the app: sends OnApplicationPause(paused).</summary>
-		public static void Pause(bool paused)
-		{
-			foreach (MonoBehaviour b in s_behaviours.ToArray())
-				if (b.m_awoken && !b.m_destroyed)
-					Messages.Send(b, Messages.OnApplicationPause, paused);
 		}
 
 		internal static void SendQuit()
