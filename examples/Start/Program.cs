@@ -14,7 +14,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-static class Program
+public static class Program
 {
 	const string RECEPTION = "127.0.0.1:5055";
 
@@ -42,7 +42,6 @@ static class Program
 		PlayerPrefs.Save();
 		GameSettings.SaveSetting(data => { data.m_host = RECEPTION; return data; });
 
-		new GameObject("AppEntry").AddComponent<AppEntry>();
 		StartScreen startScreen = BuildScene();
 
 		// The player looks at the start screen for a moment, then presses login.
@@ -72,8 +71,10 @@ static class Program
 		Thread.Sleep(10);
 	}
 
-	static StartScreen BuildScene()
+	/// <summary>The first scene's objects; the tests build it the same way.</summary>
+	public static StartScreen BuildScene()
 	{
+		new GameObject("AppEntry").AddComponent<AppEntry>();
 		Transform canvas = Node("Canvas", null).AddComponent<Canvas>().transform;
 		// Prefabs are assets, not scene objects: they live under an inactive holder.
 		Transform prefabs = Node("Prefabs", null).transform;

@@ -29,6 +29,17 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>An object of the scene (or of a prefab) under parent.</summary>
+		protected static GameObject Node(string name, Transform parent)
+		{
+			GameObject node = new GameObject(name);
+			if (parent != null)
+			{
+				node.transform.SetParent(parent, false);
+			}
+			return node;
+		}
+
 		public virtual void Dispose()
 		{
 			EngineLoop.Reset();

@@ -415,15 +415,5 @@ namespace Game.Tests
 			}
 			return component;
 		}
-
-		static GameObject Node(string name, Transform parent)
-		{
-			GameObject node = new GameObject(name);
-			if (parent != null)
-			{
-				node.transform.SetParent(parent, false);
-			}
-			return node;
-		}
 	}
 }

@@ -384,15 +384,5 @@ namespace Game.Tests
 			node.SetActive(true);
 			return component;
 		}
-
-		static GameObject Node(string name, Transform parent)
-		{
-			GameObject node = new GameObject(name);
-			if (parent != null)
-			{
-				node.transform.SetParent(parent, false);
-			}
-			return node;
-		}
 	}
 }

@@ -98,14 +98,14 @@ namespace Game.Tests
 		public void DeviceLogin_AutoRunsOnceToTheHangar_AProtocolRefusalClosesTheDialog_ThenConnectionFailedShows()
 		{
 			StartScreen.AutoLogin = true;
-			BuildScene();
+			Program.BuildScene();
 			Assert.True(Run(() => SceneManager.GetActiveScene().name == "MainHangar"));
 			Assert.False(StartScreen.AutoLogin);
 			Assert.StartsWith("?", RcClient.Instance.Rc.UserName);
 
 			// Back on the start screen, auto-login does not run again.
 			SceneManager.LoadScene("Start");
-			StartScreen start = BuildScene();
+			StartScreen start = Program.BuildScene();
 			Step(40);
 			Assert.Equal("Start", SceneManager.GetActiveScene().name);
 			Assert.Null(ConnectingDialog());
@@ -125,7 +125,7 @@ namespace Game.Tests
 		public void PasswordLogin_RefusesAnEmptyField_AndEntersWithGoodCredentials()
 		{
 			m_server.AddAccount("tester", "secret");
-			StartScreen start = BuildScene();
+			StartScreen start = Program.BuildScene();
 			Step();
 			start.OnPressShowLoginFromPassword();
 			LoginPasswordView view = Object.FindObjectOfType<LoginPasswordView>();
@@ -146,7 +146,7 @@ namespace Game.Tests
 		public void VersionAndNewsChecks_ShowTheirPanels_ARefusedWebConnectionShowsConnectionFailed()
 		{
 			s_web.News = "Hello, tankers";
-			StartScreen start = BuildScene();
+			StartScreen start = Program.BuildScene();
 			Assert.True(Run(() => start.m_message.gameObject.activeSelf));
 			Assert.Equal("Hello, tankers", start.m_messageText.text);
 			Run(() => false, 20);
@@ -235,61 +235,7 @@ namespace Game.Tests
 		static StartScreen Reload()
 		{
 			SceneManager.LoadScene("Start");
-			return BuildScene();
-		}
-
-		/// <summary>The first scene's objects, as examples/Start builds them.</summary>
-		static StartScreen BuildScene()
-		{
-			new GameObject("AppEntry").AddComponent<AppEntry>();
-			Transform canvas = Node("Canvas", null).AddComponent<Canvas>().transform;
-			Transform prefabs = Node("Prefabs", null).transform;
-			prefabs.gameObject.SetActive(false);
-
-			UIManager ui = Node("UIManager", null).AddComponent<UIManager>();
-			ui.m_canvas = canvas.GetComponent<Canvas>();
-			TextDialog dialog = ui.m_textDialogPrefab = Node("TextDialog", prefabs).AddComponent<TextDialog>();
-			dialog.m_header = Node("Header", dialog.transform).AddComponent<Text>();
-			dialog.m_text = Node("Text", dialog.transform).AddComponent<Text>();
-			dialog.m_button = Node("Button", dialog.transform).AddComponent<Button>();
-			dialog.m_buttonText = Node("Text", dialog.m_button.transform).AddComponent<Text>();
-			dialog.m_secondButton = Node("SecondButton", dialog.transform).AddComponent<Button>();
-			dialog.m_secondButtonText = Node("Text", dialog.m_secondButton.transform).AddComponent<Text>();
-			ui.m_optionsPrefab = Node("OptionsDlg", prefabs).transform;
-
-			LoginPasswordView loginPassword = Node("LoginPasswordDlg", prefabs).AddComponent<LoginPasswordView>();
-			loginPassword.m_login = Node("Login", loginPassword.transform).AddComponent<InputField>();
-			loginPassword.m_password = Node("Password", loginPassword.transform).AddComponent<InputField>();
-			loginPassword.m_enterButton = Node("Enter", loginPassword.transform).AddComponent<Button>();
-
-			StartScreen start = Node("StartScreen", canvas).AddComponent<StartScreen>();
-			start.m_startState = Node("StartState", start.transform).transform;
-			start.m_loginFauled = Panel("LoginFailed", start.transform);
-			start.m_message = Panel("Message", start.transform);
-			start.m_messageText = Node("Text", start.m_message).AddComponent<Text>();
-			start.m_connectFauledDlg = Panel("ConnectFailedDlg", start.transform);
-			start.m_optionsDlgPref = ui.m_optionsPrefab;
-			start.m_loginPasswordPrefab = loginPassword;
-			start.m_textDialogPrefab = ui.m_textDialogPrefab;
-			return start;
-		}
-
-		/// <summary>A panel of the scene, hidden until the code shows it.</summary>
-		static Transform Panel(string name, Transform parent)
-		{
-			GameObject panel = Node(name, parent);
-			panel.SetActive(false);
-			return panel.transform;
-		}
-
-		static GameObject Node(string name, Transform parent)
-		{
-			GameObject node = new GameObject(name);
-			if (parent != null)
-			{
-				node.transform.SetParent(parent, false);
-			}
-			return node;
+			return Program.BuildScene();
 		}
 	}
 }

@@ -186,15 +186,5 @@ namespace Game.Tests
 			panel.SetActive(false);
 			return panel.AddComponent<T>();
 		}
-
-		static GameObject Node(string name, Transform parent)
-		{
-			GameObject node = new GameObject(name);
-			if (parent != null)
-			{
-				node.transform.SetParent(parent, false);
-			}
-			return node;
-		}
 	}
 }
