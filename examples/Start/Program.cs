@@ -103,7 +103,7 @@ public static class Program
 		return start;
 	}
 
-	static TextDialog TextDialogPrefab(Transform prefabs)
+	public static TextDialog TextDialogPrefab(Transform prefabs)
 	{
 		TextDialog dialog = Node("TextDialog", prefabs).AddComponent<TextDialog>();
 		dialog.m_header = Node("Header", dialog.transform).AddComponent<Text>();

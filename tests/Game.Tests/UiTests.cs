@@ -60,14 +60,7 @@ namespace Game.Tests
 		[Fact]
 		public void YesNoTextDialogRunsTheChosenHandlerAndCloses()
 		{
-			TextDialog prefab = Node("TextDialog", m_prefabs).AddComponent<TextDialog>();
-			prefab.m_header = Node("Header", prefab.transform).AddComponent<Text>();
-			prefab.m_text = Node("Text", prefab.transform).AddComponent<Text>();
-			prefab.m_button = Node("Yes", prefab.transform).AddComponent<Button>();
-			prefab.m_buttonText = Node("Text", prefab.m_button.transform).AddComponent<Text>();
-			prefab.m_secondButton = Node("No", prefab.transform).AddComponent<Button>();
-			prefab.m_secondButtonText = Node("Text", prefab.m_secondButton.transform).AddComponent<Text>();
-			m_ui.m_textDialogPrefab = prefab;
+			m_ui.m_textDialogPrefab = Program.TextDialogPrefab(m_prefabs);
 
 			foreach (bool yes in new[] { false, true })
 			{
