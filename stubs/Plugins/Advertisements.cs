@@ -1,5 +1,5 @@
-// Stand-in for Unity Ads (UnityEngine.Advertisements): ads are not supported, nothing is ever ready and a
-// Show reports ShowResult.Failed.
+// Stand-in for Unity Ads (UnityEngine.Advertisements): no ad network; every placement is ready at once
+// and a Show logs the placement and reports the view as watched to the end (ShowResult.Finished).
 using System;
 
 namespace UnityEngine.Advertisements
@@ -18,17 +18,17 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		public static bool isSupported { get { return false; } }
+		public static bool isSupported { get { return true; } }
 
 		public static bool IsReady(string placementId)
 		{
-			return false;
+			return true;
 		}
 
 		public static void Show(string placementId, ShowOptions showOptions)
 		{
-			Debug.Log("Advertisement: ads not supported, placement " + placementId);
-			if (showOptions != null && showOptions.resultCallback != null) { showOptions.resultCallback(ShowResult.Failed); }
+			Debug.Log("Advertisement: shown placement " + placementId);
+			if (showOptions != null && showOptions.resultCallback != null) { showOptions.resultCallback(ShowResult.Finished); }
 		}
 	}
 }

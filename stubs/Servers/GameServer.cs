@@ -169,7 +169,8 @@ namespace Servers
 					if (bullet != null)
 					{
 						Remove(bullet, true);
-						Unit target = Hit(bullet, explosion.m_fPosX, explosion.m_fPosZ);
+						// A safe explosion (a disarmed mine) only removes the bullet.
+						Unit target = explosion.m_bSafely ? null : Hit(bullet, explosion.m_fPosX, explosion.m_fPosZ);
 						if (target != null)
 						{
 							Hurt(bullet.m_caster, target);

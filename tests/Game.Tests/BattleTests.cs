@@ -140,6 +140,7 @@ namespace Game.Tests
 			factory.m_dropPrefabs = new[] { Prefab<DropView>("Drop", true) };
 			new GameObject("UI").AddComponent<UIManager>();
 			m_rules = new GameObject("Rules").AddComponent<Rules.GameRules>();
+			m_rules.m_miniMap = new GameObject("MiniMap").AddComponent<UI.MiniMap.View>();
 			new GameObject("Enter").AddComponent<EnterToWorldListener>();
 			Pump();
 			return Core.Game.Instance.NetGame;

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using ExitGames.Client.Photon;
+using Servers;
 using UnityEngine;
 using Xunit;
 
@@ -38,6 +41,18 @@ namespace Game.Tests
 				node.transform.SetParent(parent, false);
 			}
 			return node;
+		}
+
+		/// <summary>The reception stand-in, keeping the requests it got.</summary>
+		protected class Reception : ReceptionServer
+		{
+			public readonly List<OperationRequest> Requests = new List<OperationRequest>();
+
+			protected override void OnOperationRequest(ServerConnection connection, OperationRequest request)
+			{
+				Requests.Add(request);
+				base.OnOperationRequest(connection, request);
+			}
 		}
 
 		public virtual void Dispose()

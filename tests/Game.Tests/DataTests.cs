@@ -69,33 +69,9 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TextsFollowTheChosenLanguageAndFallBackToEnglish()
+		public void AKeyWithNoTextShowsTheKey()
 		{
-			Assert.Equal(ELanguage.English, LocalizedText.Language);
-			Assert.Equal("Yes", LocalizedText.GetText("YES"));
 			Assert.Equal("NO.SUCH.KEY", LocalizedText.GetText("NO.SUCH.KEY"));
-
-			// No Russian texts: the English ones.
-			LocalizedText.SelectLanguage(ELanguage.Russian);
-			Assert.Equal(ELanguage.Russian, LocalizedText.Language);
-			Assert.Equal(2, GameSettings.SettingsDataStorage.m_language);
-			Assert.Equal("Yes", LocalizedText.GetText("YES"));
-
-			string russian = Path.Combine(AppContext.BaseDirectory, "Resources", "TextLocalizer_russian.json");
-			try
-			{
-				LocalizedText.SelectLanguage(ELanguage.English);
-				Assert.Equal("Yes", LocalizedText.GetText("YES"));
-				File.WriteAllText(russian, "{ \"$type\": \"Core.TextLocalizer\", \"m_texts\": [ { \"m_key\": \"YES\", \"m_value\": \"Da\" } ] }");
-				LocalizedText.SelectLanguage(ELanguage.Russian);
-				Assert.Equal("Da", LocalizedText.GetText("YES"));
-			}
-			finally
-			{
-				File.Delete(russian);
-				LocalizedText.SelectLanguage(ELanguage.English);
-				LocalizedText.GetText("YES");
-			}
 		}
 
 		[Fact]

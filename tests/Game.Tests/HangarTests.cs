@@ -97,8 +97,8 @@ namespace Game.Tests
 			}
 			Assert.Equal(new[] { false, true }, heard);
 
-			// With no language stored a Russian system picks Russian; the list then picks English (the texts
-			// follow the stored language: DataTests).
+			// With no language stored a Russian system picks Russian; the list then picks English, and the
+			// texts follow.
 			Application.systemLanguage = SystemLanguage.Russian;
 			ButtonSelectLanguage picker = Scene<ButtonSelectLanguage>(m_canvas, p =>
 			{
@@ -112,6 +112,7 @@ namespace Game.Tests
 			});
 			Step(10);
 			Assert.Equal(ELanguage.Russian, LocalizedText.Language);
+			Assert.Equal("Да", LocalizedText.GetText("YES"));
 			Assert.True(picker.m_arLanguages[1].m_view.gameObject.activeSelf && !picker.m_arLanguages[0].m_view.gameObject.activeSelf);
 			Assert.False(picker.m_selectDlg.gameObject.activeSelf);
 			picker.GetComponent<Button>().onClick.Invoke();
@@ -121,6 +122,7 @@ namespace Game.Tests
 			picker.OnSelectLanguage((int)ELanguage.English);
 			Step(10);
 			Assert.Equal(ELanguage.English, LocalizedText.Language);
+			Assert.Equal("Yes", LocalizedText.GetText("YES"));
 			Assert.True(picker.m_arLanguages[0].m_view.gameObject.activeSelf && !picker.m_arLanguages[1].m_view.gameObject.activeSelf);
 			Assert.False(picker.m_selectDlg.gameObject.activeSelf);
 

@@ -32,6 +32,7 @@ namespace Game.Tests
 		const string c_reception = "127.0.0.1:5255", c_game = "127.0.0.1:5256";
 		readonly ReceptionServer m_reception = new ReceptionServer();
 		readonly GameServer m_game = new GameServer("INGAME.NONAME");
+		TeamVisibleChange m_marker;
 
 		public ObjectsTests()
 		{
@@ -204,6 +205,9 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(0, 0, -10), player.transform.position);
 			ForeignPlayer bot = Object.FindObjectOfType<ForeignPlayer>();
 			Assert.Equal(m_game.Bot.m_id, bot.Item.Id);
+			// The player's team (1) reached the minimap and hid the marker meant for team 1's enemies.
+			Assert.Equal(1, Core.Game.Instance.Rules.MiniMap.Team);
+			Assert.False(m_marker.gameObject.activeSelf);
 
 			// The bot's bullet hits the player: its view asks for the explosion on the AI's behalf.
 			List<string> kills = new List<string>();
@@ -244,16 +248,20 @@ namespace Game.Tests
 			Assert.DoesNotContain(shot, m_game.Units);
 			Assert.False(bullet.gameObject.activeSelf);
 
-			// The bot's mine (in the pooled view) stays where laid, hidden from the other team; the
-			// player's anti-mine zone disarms it.
+			// The bot's mine (in the pooled view), laid where the player stands, stays there hidden from
+			// the other team; the player's anti-mine zone disarms it and nobody is hurt.
+			List<string> kills = new List<string>();
+			Core.Game.Instance.GameRules_OnKill = (killer, target) => kills.Add(killer + ">" + target);
+			m_game.Bot.m_pos = new float[] { 0, 0, -10 };
 			GameServer.Unit mine = m_game.Shoot(m_game.Bot, 2);
 			Pump(3);
 			Assert.Equal(mine.m_id, bullet.Item.Id);
 			Assert.False(bullet.gameObject.activeSelf);
-			Assert.Equal(new Vector3(0, 0, 10), bullet.transform.position);
+			Assert.Equal(new Vector3(0, 0, -10), bullet.transform.position);
 			Deliver(player.GetComponentInChildren<AntiMinesInteractorView>(), "OnTriggerEnter", bullet.GetComponent<Collider>());
-			Pump(1);
+			Pump(2);
 			Assert.DoesNotContain(mine, m_game.Units);
+			Assert.Empty(kills);
 
 			GameServer.Unit drop = m_game.AddDrop(0, new float[] { 5, 0, 5 });
 			Pump(1);
@@ -357,7 +365,11 @@ namespace Game.Tests
 			factory.m_bulletPrefabs = new[] { null, bullet, bullet };
 			factory.m_dropPrefabs = new[] { Prefab<DropView>("Drop", true) };
 			Add<EnterToWorldListener>();
-			Add<GameRules>();
+			Add<GameRules>().m_miniMap = Add<UI.MiniMap.View>();
+			// A marker shown to the enemies of team 1 only.
+			m_marker = Add<TeamVisibleChange>();
+			m_marker.m_iTeamId = 1;
+			m_marker.m_bVisibleIfEnamy = true;
 			Pump(3);
 			return Core.Game.Instance.Rules.LocalPlayer;
 		}

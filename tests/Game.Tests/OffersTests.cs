@@ -34,18 +34,6 @@ namespace Game.Tests
 	{
 		const string Address = "127.0.0.1:5065";
 
-		/// <summary>The reception stand-in, keeping the requests it got.</summary>
-		class Reception : ReceptionServer
-		{
-			public readonly List<OperationRequest> Requests = new List<OperationRequest>();
-
-			protected override void OnOperationRequest(ServerConnection connection, OperationRequest request)
-			{
-				Requests.Add(request);
-				base.OnOperationRequest(connection, request);
-			}
-		}
-
 		readonly Reception m_server = new Reception();
 		readonly ReceptionServer.Account m_account;
 		readonly List<string> m_log = new List<string>();
@@ -162,12 +150,11 @@ namespace Game.Tests
 			Step(10);
 			Assert.Equal("00:01:38", buttons[0].m_timer.text);
 			Assert.Equal(new[] { true, false, true }, buttons.Select(b => b.m_loadingContainer.gameObject.activeSelf));
-			Assert.False(buttons[1].m_button.interactable);
+			// A video is ready: the next step stays tappable.
+			Assert.True(buttons[1].m_button.interactable);
 
-			// What the ads callback does for a view watched to the end: the token back to the reception.
-			string token = (string)typeof(AdsViewButton).GetField("m_token", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(buttons[1]);
-			Cl2Rc_FinishRevardedAds.SendRequest(Rc, token, true, (Action<IOperationHandler, EOpRet>)Delegate.CreateDelegate(
-				typeof(Action<IOperationHandler, EOpRet>), buttons[1], "Rc_OnFinishRevardedAds"));
+			// The next step's view, watched to the end: its token goes back to the reception, then the award.
+			buttons[1].ShowAds();
 			RcClient.Instance.OnUpdate();
 			Assert.True(m_ui.m_process.gameObject.activeSelf);
 			RcClient.Instance.OnUpdate();

@@ -6,6 +6,8 @@ using System.Threading;
 using Core;
 using EntryPoint;
 using Managers;
+using MMO.Client.Unity;
+using MMO.DbProxy;
 using MMO.Client.Unity.GameStates;
 using Reseption;
 using Servers;
@@ -15,6 +17,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using EType = MMO.Common.Operations.EType;
 using Object = UnityEngine.Object;
 
 namespace Game.Tests
@@ -25,9 +28,9 @@ namespace Game.Tests
 	/// </summary>
 	public class StartTests : ClientTest
 	{
-		const string Reception = "127.0.0.1:5055";
+		const string ReceptionAddress = "127.0.0.1:5055";
 		static readonly HttpResponder s_web = StartWeb();
-		readonly ReceptionServer m_server = new ReceptionServer();
+		readonly Reception m_server = new Reception();
 
 		public StartTests()
 		{
@@ -37,11 +40,12 @@ namespace Game.Tests
 			RcClient.Instance.OnUpdate();
 			s_web.ProtocolId = MMO.Common.Operations.Login.PROTOCOL_ID;
 			s_web.News = "";
-			m_server.Start(Reception);
+			m_server.Start(ReceptionAddress);
 			SceneManager.LoadScene("Start");
-			GameSettings.SaveSetting(data => { data.m_host = Reception; return data; });
+			GameSettings.SaveSetting(data => { data.m_host = ReceptionAddress; return data; });
 			ServerManager.Instance.HostArea = "127.0.0.1";
-			RcClient.Instance.Settings.ServerAddress = Reception;
+			// Only the stored region leads to this server: the connection's own address is the default.
+			RcClient.Instance.Settings.ServerAddress = new GameSettings().ServerAddress;
 		}
 
 		public override void Dispose()
@@ -70,6 +74,7 @@ namespace Game.Tests
 			try
 			{
 				// Nothing but AppEntry's repeating updates services the two connections.
+				RcClient.Instance.Settings.ServerAddress = ReceptionAddress;
 				RcClient.Instance.Connect();
 				Core.Game.Instance.Init(new GameSettings { ServerAddress = "127.0.0.1:5056" });
 				Step(10);
@@ -95,27 +100,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DeviceLogin_AutoRunsOnceToTheHangar_AProtocolRefusalClosesTheDialog_ThenConnectionFailedShows()
+		public void DeviceLogin_SendsAPendingPurchase_TheNextStartLogsInByItself_ARefusedAutoLoginClearsIt()
 		{
-			StartScreen.AutoLogin = true;
-			Program.BuildScene();
-			Assert.True(Run(() => SceneManager.GetActiveScene().name == "MainHangar"));
-			Assert.False(StartScreen.AutoLogin);
-			Assert.StartsWith("?", RcClient.Instance.Rc.UserName);
-
-			// Back on the start screen, auto-login does not run again.
-			SceneManager.LoadScene("Start");
+			// A purchase the store took before the app closed: sent once logged in, refused, kept.
+			LocaleStorage.Instance.SaveStruct("TRANSACTION_SAFE_LOVELY", new TransactionSafe { inapp = 1, productId = "cube.mediumbox", orderId = "order", signature = "receipt" });
 			StartScreen start = Program.BuildScene();
-			Step(40);
-			Assert.Equal("Start", SceneManager.GetActiveScene().name);
-			Assert.Null(ConnectingDialog());
-
-			// A login on another protocol is refused: the connecting dialog closes, and the screen
-			// still reports the failed connection when the wait runs out.
-			m_server.ProtocolId = "0";
 			start.OnPressLoginFromNative();
+			Assert.True(Run(() => SceneManager.GetActiveScene().name == "MainHangar"));
+			Assert.StartsWith("?", RcClient.Instance.Rc.UserName);
+			Assert.Contains(m_server.Requests, r => r.OperationCode == (byte)EType.Cl2Sv_BuyGolds);
+			Assert.Equal(1, LocaleStorage.Instance.LoadStruct<TransactionSafe>("TRANSACTION_SAFE_LOVELY").inapp);
+			Assert.True(StartScreen.AutoLogin);
+
+			// The next start logs in by itself.
+			Reload();
+			Assert.True(Run(() => SceneManager.GetActiveScene().name == "MainHangar"));
+
+			// An auto-login on another protocol is refused: the connecting dialog closes, auto-login
+			// stays cleared, and the screen still reports the failed connection when the wait runs out.
+			m_server.ProtocolId = "0";
+			start = Reload();
 			Assert.True(Run(() => ConnectingDialog() != null));
 			Assert.True(Run(() => ConnectingDialog() == null));
+			Assert.False(StartScreen.AutoLogin);
 			Assert.False(start.m_connectFauledDlg.gameObject.activeSelf);
 			Assert.True(Run(() => start.m_connectFauledDlg.gameObject.activeSelf));
 			Assert.Equal("Start", SceneManager.GetActiveScene().name);

@@ -1,3 +1,5 @@
+using System.Collections;
+using Managers;
 using MMO.Client.Unity.Reseption;
 using MMO.Common;
 using MMO.Common.Operations;
@@ -43,6 +45,28 @@ namespace UI
 			{
 				SendLogin();
 				return;
+			}
+
+			StartCoroutine(Connect());
+		}
+
+		/// <summary>
+		/// Resolves the chosen region first, as the start screen does, giving up after 25 seconds.
+		/// </summary>
+		private IEnumerator Connect()
+		{
+			if (!ServerManager.Instance.IpIsDeterminated)
+			{
+				ServerManager.Instance.DeterminateIp();
+				for (float wait = 25f; !ServerManager.Instance.IpIsDeterminated; wait -= Time.smoothDeltaTime)
+				{
+					if (wait <= 0f)
+					{
+						m_enterButton.interactable = true;
+						yield break;
+					}
+					yield return null;
+				}
 			}
 
 			RcClient.Instance.OnChangeConnectState += OnChangeConnectState;

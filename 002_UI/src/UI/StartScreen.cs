@@ -460,6 +460,9 @@ public class StartScreen : MonoBehaviour
 
             Debug.Log("Login SUCCESS");
 			m_loginFauled.gameObject.SetActive(false);
+			// The next start logs in by itself; a purchase left pending is sent again.
+			AutoLogin = true;
+			m_inapp.CompliteAllPurchase();
 
 		    if (m_inapp.Inited)
 		    {
