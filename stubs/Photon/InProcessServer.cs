@@ -94,7 +94,6 @@ namespace ExitGames.Client.Photon
 			OperationResponse copy = new OperationResponse();
 			copy.OperationCode = response.OperationCode;
 			copy.ReturnCode = response.ReturnCode;
-			copy.DebugMessage = response.DebugMessage;
 			copy.Parameters = OperationResponse.Copy(response.Parameters);
 			m_peer.Enqueue(() => m_peer.Listener.OnOperationResponse(copy));
 		}

@@ -7,25 +7,14 @@ namespace ExitGames.Client.Photon
 {
 	public enum ConnectionProtocol : byte
 	{
-		Udp = 0,
-		Tcp = 1
+		Udp = 0
 	}
 
 	public enum StatusCode
 	{
 		ExceptionOnConnect = 1023,
 		Connect = 1024,
-		Disconnect = 1025,
-		Exception = 1026
-	}
-
-	public enum DebugLevel : byte
-	{
-		OFF = 0,
-		ERROR = 1,
-		WARNING = 2,
-		INFO = 3,
-		ALL = 5
+		Disconnect = 1025
 	}
 
 	public enum PeerStateValue : byte
@@ -38,7 +27,6 @@ namespace ExitGames.Client.Photon
 
 	public interface IPhotonPeerListener
 	{
-		void DebugReturn(DebugLevel level, string message);
 		void OnOperationResponse(OperationResponse operationResponse);
 		void OnStatusChanged(StatusCode statusCode);
 		void OnEvent(EventData eventData);
@@ -54,27 +42,7 @@ namespace ExitGames.Client.Photon
 	{
 		public byte OperationCode;
 		public short ReturnCode;
-		public string DebugMessage;
 		public Dictionary<byte, object> Parameters;
-
-		public object this[byte parameterCode]
-		{
-			get { return Get(Parameters, parameterCode); }
-			set { Parameters = Set(Parameters, parameterCode, value); }
-		}
-
-		internal static object Get(Dictionary<byte, object> parameters, byte code)
-		{
-			object value;
-			return parameters != null && parameters.TryGetValue(code, out value) ? value : null;
-		}
-
-		internal static Dictionary<byte, object> Set(Dictionary<byte, object> parameters, byte code, object value)
-		{
-			if (parameters == null) { parameters = new Dictionary<byte, object>(); }
-			parameters[code] = value;
-			return parameters;
-		}
 
 		internal static Dictionary<byte, object> Copy(Dictionary<byte, object> parameters)
 		{
@@ -86,12 +54,6 @@ namespace ExitGames.Client.Photon
 	{
 		public byte Code;
 		public Dictionary<byte, object> Parameters;
-
-		public object this[byte key]
-		{
-			get { return OperationResponse.Get(Parameters, key); }
-			set { Parameters = OperationResponse.Set(Parameters, key, value); }
-		}
 	}
 
 	/// <summary>Client peer. Status changes, responses and events are queued and handed to the listener

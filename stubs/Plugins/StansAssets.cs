@@ -20,10 +20,8 @@ public abstract class SA_Singleton<T> : MonoBehaviour where T : MonoBehaviour
 
 public enum UM_ConnectionState
 {
-	UNDEFINED,
-	CONNECTING,
-	CONNECTED,
-	DISCONNECTED
+	DISCONNECTED,
+	CONNECTED
 }
 
 public class UM_GameServiceManager : SA_Singleton<UM_GameServiceManager>

@@ -154,7 +154,6 @@ namespace Servers
 					EnterToWorld.Response entered = new EnterToWorld.Response();
 					entered.m_itemId = avatar.m_id;
 					entered.m_fPositionZ = avatar.m_pos[2];
-					entered.m_strWorldName = "Start";
 					Answer(connection, request, ReturnCode.Ok, entered);
 					foreach (Unit unit in Units)
 					{

@@ -14,18 +14,17 @@ namespace UnityEngine
 	public enum LogType
 	{
 		Error,
-		Assert,
-		Warning,
 		Log,
 		Exception
 	}
 
 	public enum SystemLanguage
 	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
-		Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
-		Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
-		Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+		English,
+		Russian,
+		Belarusian,
+		Slovenian,
+		Ukrainian
 	}
 
 	public static class Application
@@ -53,9 +52,6 @@ namespace UnityEngine
 		/// <summary>Stand-in: the last URL given to OpenURL (nothing is opened).</summary>
 		public static string lastOpenedURL { get; private set; }
 
-		/// <summary>Stand-in: Quit was called (the process is not ended).</summary>
-		public static bool quitRequested { get; private set; }
-
 		public static void OpenURL(string url)
 		{
 			lastOpenedURL = url;
@@ -65,7 +61,6 @@ namespace UnityEngine
 		/// <summary>Sends OnApplicationQuit to the behaviours and saves PlayerPrefs.</summary>
 		public static void Quit()
 		{
-			quitRequested = true;
 			EngineLoop.SendQuit();
 			PlayerPrefs.Save();
 		}
@@ -82,7 +77,6 @@ namespace UnityEngine
 			logMessageReceived = null;
 			systemLanguage = SystemLanguage.English;
 			lastOpenedURL = null;
-			quitRequested = false;
 			targetFrameRate = 0;
 		}
 
@@ -164,7 +158,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27
 	}
 

@@ -28,15 +28,12 @@ namespace UnityEngine
 	{
 		public bool playOnAwake { get; set; }
 		public AudioClip clip { get; set; }
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
+		public void Play() { }
 	}
 
 	public enum DepthTextureMode
 	{
-		None = 0,
-		Depth = 1,
-		DepthNormals = 2
+		None = 0
 	}
 
 	public sealed class Camera : Behaviour
@@ -105,7 +102,6 @@ namespace UnityEngine
 		bool m_emission = true;
 
 		public bool enableEmission { get { return m_emission; } set { m_emission = value; } }
-		public bool isPlaying { get { return m_playing; } }
 
 		public bool IsAlive(bool withChildren)
 		{

@@ -12,10 +12,6 @@ namespace UnityEngine
 		internal bool m_activeSelf = true;
 		internal bool m_keep;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			m_name = name;
@@ -27,7 +23,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return m_transform; } }
 		public string tag { get; set; }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return m_activeSelf; } }
 		public bool activeInHierarchy { get { return m_activeSelf && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy); } }
 
@@ -145,7 +140,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_gameObject.m_transform; } }
 		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
 
@@ -158,29 +152,10 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		internal bool m_enabled = true;
-
-		public bool enabled
-		{
-			get { return m_enabled; }
-			set
-			{
-				if (m_enabled == value)
-					return;
-				m_enabled = value;
-				EnabledChanged();
-			}
-		}
-
-
-		internal virtual void EnabledChanged()
-		{
-		}
 	}
 
 	public enum Space
 	{
-		World,
 		Self
 	}
 
@@ -212,7 +187,6 @@ namespace UnityEngine
 		public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
 		public Vector3 forward { get { return rotation * new Vector3(0f, 0f, 1f); } }
 		public Vector3 up { get { return rotation * new Vector3(0f, 1f, 0f); } }
-		public Vector3 right { get { return rotation * new Vector3(1f, 0f, 0f); } }
 
 		public Transform parent { get { return m_parent; } set { SetParent(value); } }
 		public Transform root { get { return m_parent == null ? this : m_parent.root; } }

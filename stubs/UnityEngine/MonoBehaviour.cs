@@ -65,13 +65,6 @@ namespace UnityEngine
 					i.m_cancelled = true;
 		}
 
-		public void CancelInvoke()
-		{
-			foreach (Invocation i in EngineLoop.s_invokes)
-				if (i.m_owner == this)
-					i.m_cancelled = true;
-		}
-
 		// Its GameObject became active in the hierarchy (or it was added to an active one).
 		internal void BecameActive()
 		{
@@ -81,7 +74,7 @@ namespace UnityEngine
 				EngineLoop.s_pendingStart.Add(this);
 				Messages.Send(this, Messages.Awake);
 			}
-			if (m_enabled && !m_enabledSent && !m_destroyed && m_gameObject.activeInHierarchy)
+			if (!m_enabledSent && !m_destroyed && m_gameObject.activeInHierarchy)
 			{
 				m_enabledSent = true;
 				Messages.Send(this, Messages.OnEnable);
@@ -100,16 +93,6 @@ namespace UnityEngine
 				return;
 			m_enabledSent = false;
 			Messages.Send(this, Messages.OnDisable);
-		}
-
-		internal override void EnabledChanged()
-		{
-			if (!m_gameObject.activeInHierarchy)
-				return;
-			if (m_enabled)
-				BecameActive();
-			else
-				SendDisable();
 		}
 
 		// OnDisable and OnDestroy, once; a destroyed GameObject sends them to all its behaviours

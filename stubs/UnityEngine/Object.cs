@@ -27,7 +27,6 @@ namespace UnityEngine
 		}
 
 		public static bool operator !=(Object x, Object y) { return !(x == y); }
-		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public override bool Equals(object other) { return other == null ? IsNull(this) : ReferenceEquals(this, other); }
 		public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -63,8 +62,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static Object Instantiate(Object original) { return Clone(original, null, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, false, Vector3.zero, Quaternion.identity); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, true, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false, Vector3.zero, Quaternion.identity); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, false, Vector3.zero, Quaternion.identity); }
@@ -95,11 +92,7 @@ namespace UnityEngine
 				if (st != null)
 					((Transform)pair.Value).CopyLocal(st);
 				else if (pair.Key is Component)
-				{
 					CopyFields(pair.Key, pair.Value, map);
-					if (pair.Key is Behaviour)
-						((Behaviour)pair.Value).m_enabled = ((Behaviour)pair.Key).m_enabled;
-				}
 			}
 			clone.m_name = src.m_name + "(Clone)";
 			if (parent != null)

@@ -40,8 +40,6 @@ namespace UnityEngine
 			return so;
 		}
 
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-
 		public static void UnloadAsset(Object assetToUnload)
 		{
 			foreach (KeyValuePair<string, Object> p in new List<KeyValuePair<string, Object>>(s_loaded))

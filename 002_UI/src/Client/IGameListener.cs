@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using UnityEngine;
 
-using MMO.Client.Unity.World.Objects;
-
 namespace MMO.Client.Unity
 {
 	/// <summary>
@@ -12,9 +10,6 @@ namespace MMO.Client.Unity
 	/// </summary>
 	public interface IGameListener
 	{
-		bool IsDebugLogEnabled { get; }
-
-		void LogDebug(NetGame game, string message);
 		void LogError(NetGame game, string message);
 
 		void OnConnect(NetGame game);
@@ -23,7 +18,6 @@ namespace MMO.Client.Unity
 		void OnItemAdded(NetGame game, Item item);
 		void OnItemRemoved(NetGame game, Item item);
 		void OnSpawnLocalPlayer(NetGame game, Item item, string strPrefabName, Vector3 pos);
-		void OnSceneObjectAdded(SceneObjectWrapper so);
 
 		void ShowKillInfo(NetGame game, string killer, string target, bool killerIsAi, bool targetIsAi);
 		void OnDeathLocalPlayer();

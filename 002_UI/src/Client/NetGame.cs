@@ -218,14 +218,6 @@ namespace MMO.Client.Unity
 		}
 
 		#region IPhotonPeerListener
-		public void DebugReturn(DebugLevel level, string message)
-		{
-			if (m_listener.IsDebugLogEnabled)
-			{
-				m_listener.LogDebug(this, message);
-			}
-		}
-
 		public void OnOperationResponse(OperationResponse operationResponse)
 		{
 			MMO.Common.Operations.EType type = (MMO.Common.Operations.EType)operationResponse.OperationCode;

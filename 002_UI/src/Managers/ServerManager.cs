@@ -159,7 +159,6 @@ namespace Managers
 		{
 			public StatusCode? m_status;
 
-			public void DebugReturn(DebugLevel level, string message) {}
 			public void OnOperationResponse(OperationResponse operationResponse) {}
 			public void OnEvent(EventData eventData) {}
 

@@ -20,7 +20,6 @@ namespace MMO.Client.Unity.Operations
 			{
 				if (ret == EOpRet.SUCCESS && handler.Response.m_iErrorCode == 0)
 				{
-					rc.UserName = name;
 					rc.SetMoney(handler.Response.m_money, rc.Golds);
 				}
 				if (callback != null)

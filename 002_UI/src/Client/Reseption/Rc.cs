@@ -322,11 +322,6 @@ namespace MMO.Client.Unity.Reseption
 		}
 
 		#region IPhotonPeerListener
-		public void DebugReturn(DebugLevel level, string message)
-		{
-			Debug.Log("RC: " + message);
-		}
-
 		public void OnOperationResponse(OperationResponse operationResponse)
 		{
 			m_operations.OnOperationResponsed((MMO.Common.Operations.EType)operationResponse.OperationCode,

@@ -1,18 +1,10 @@
-using UnityEngine;
-
 namespace UI.Navigation
 {
 	/// <summary>
-	/// Opens the hangar's panels and sets their header and back button.
+	/// Sets the hangar's back button for a panel.
 	/// </summary>
 	public interface INavigator
 	{
-		void SetPanelHeaderName(GameObject panelObject, string headerName);
-
-		void OpenPanel(string panelName);
-
-		void OpenPanel(GameObject panelObject);
-
 		void SetupBackNavigation(string backButtonName, string panelName);
 	}
 }
