@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Core;
 using LevelObjects;
-using MMO.Client.Unity.Operations;
 using MMO.Client.Unity.Reseption;
-using MMO.Common;
 using Reseption;
 using Servers;
 using UI;
@@ -37,13 +34,7 @@ namespace Game.Tests
 
 		public HangarTests()
 		{
-			// RcClient lives for the process: a dropped connection loads the Start scene through a UIManager.
-			GameObject stale = new GameObject("UI");
-			stale.AddComponent<UIManager>();
-			RcClient.Instance.Disconnect();
-			RcClient.Instance.OnUpdate();
-			Object.Destroy(stale);
-			RcClient.Instance.Settings.ServerAddress = c_address;
+			AimReception(c_address);
 			m_server.Listen(c_address);
 
 			m_prefabs = Node("Prefabs", null).transform;
@@ -51,7 +42,7 @@ namespace Game.Tests
 			m_ui = Node("UIManager", null).AddComponent<UIManager>();
 			m_ui.m_canvas = Node("Canvas", null).AddComponent<Canvas>();
 			m_canvas = m_ui.m_canvas.transform;
-			m_ui.m_textDialogPrefab = Prefab<TextDialog>();
+			m_ui.m_textDialogPrefab = Program.TextDialogPrefab(m_prefabs);
 			m_ui.m_process = Node("Process", m_canvas).transform;
 		}
 
@@ -60,11 +51,6 @@ namespace Game.Tests
 			m_server.Stop();
 			RcClient.Instance.OnUpdate();
 			base.Dispose();
-		}
-
-		static Rc Rc
-		{
-			get { return RcClient.Instance.Rc; }
 		}
 
 		[Fact]
@@ -341,22 +327,8 @@ namespace Game.Tests
 		{
 			ReceptionServer.Account account = m_server.AddAccount("pilot", "secret");
 			edit(account);
-			Assert.True(RcClient.Instance.Connect());
-			Pump();
-			EOpRet? ret = null;
-			Login.SendRequest(Rc, Rc.Guid, "pilot", "secret", "device", "model|1024|os", Login.ELoginFrom.PASSWORD, (h, r) => ret = r);
-			Pump();
-			Assert.Equal(EOpRet.SUCCESS, ret);
+			LogIn("pilot", "secret");
 			return account;
-		}
-
-		static void Pump(int frames = 3)
-		{
-			for (int i = 0; i < frames; i++)
-			{
-				RcClient.Instance.OnUpdate();
-				Step();
-			}
 		}
 
 		static T[] Children<T>(Transform container) where T : Component
@@ -374,48 +346,6 @@ namespace Game.Tests
 		T Panel<T>(Action<T> setup = null) where T : Component
 		{
 			return Build(m_canvas, setup);
-		}
-
-		/// <summary>A scene object, activated once its references are set.</summary>
-		static T Scene<T>(Transform parent, Action<T> setup = null) where T : Component
-		{
-			T component = Build(parent, setup);
-			component.gameObject.SetActive(true);
-			return component;
-		}
-
-		/// <summary>An inactive object with T; its unset UI references become child objects, as a prefab
-		/// holds them, and its unset arrays empty ones.</summary>
-		static T Build<T>(Transform parent, Action<T> setup) where T : Component
-		{
-			GameObject node = Node(typeof(T).Name, parent);
-			node.SetActive(false);
-			T component = node.AddComponent<T>();
-			foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
-			{
-				Type type = field.FieldType;
-				if (field.GetValue(component) != null)
-				{
-					continue;
-				}
-				if (type.IsArray)
-				{
-					field.SetValue(component, Array.CreateInstance(type.GetElementType(), 0));
-				}
-				else if (type == typeof(Transform))
-				{
-					field.SetValue(component, Node(field.Name, node.transform).transform);
-				}
-				else if (type.Namespace == "UnityEngine.UI" || type == typeof(RectTransform) || type == typeof(CanvasGroup) || type == typeof(ToggleContainer))
-				{
-					field.SetValue(component, Node(field.Name, node.transform).AddComponent(type));
-				}
-			}
-			if (setup != null)
-			{
-				setup(component);
-			}
-			return component;
 		}
 	}
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 
 using LevelObjects;
+using MMO.Client.Unity;
 using MMO.Client.Unity.Operations;
 using MMO.Client.Unity.Reseption;
 using MMO.Common.NetData;
@@ -36,6 +37,7 @@ namespace Game.Tests
 
 		public ObjectsTests()
 		{
+			AimReception(c_reception);
 			m_reception.Listen(c_reception);
 			m_game.Listen(c_game);
 		}
@@ -47,6 +49,7 @@ namespace Game.Tests
 				Core.Game.Instance.EndGame();
 			}
 			Core.Game.Instance.GameRules_OnKill = null;
+			Core.Game.Instance.OnLocalPlayerDeath = null;
 			Add<UIManager>(); // the dropped reception loads the start scene through it
 			m_game.Stop();
 			m_reception.Stop();
@@ -61,11 +64,7 @@ namespace Game.Tests
 			LogIn("", "");
 			Transform prefabs = Add<Transform>();
 			prefabs.gameObject.SetActive(false);
-			TextDialog dialog = Add<UIManager>().m_textDialogPrefab = Add<TextDialog>(prefabs);
-			dialog.m_header = Add<Text>(dialog.transform);
-			dialog.m_text = Add<Text>(dialog.transform);
-			dialog.m_button = Add<Button>(dialog.transform);
-			dialog.m_secondButton = Add<Button>(dialog.transform);
+			Add<UIManager>().m_textDialogPrefab = Program.TextDialogPrefab(prefabs);
 			BuyButton buy = Add<Button>().gameObject.AddComponent<BuyButton>();
 			buy.m_coinsIcon = Add<Image>(buy.transform);
 			buy.m_moneyIcon = Add<Image>(buy.transform);
@@ -197,11 +196,11 @@ namespace Game.Tests
 		[Fact]
 		public void BattleJoinedThroughTheReception_ReportsAKill_EndsInTheHangar()
 		{
-			Rc rc = LogIn("", "");
+			LogIn("", "");
 			Player player = JoinBattle();
 
 			// The server let in the account the reception sent; the views stand where it put the players.
-			Assert.Equal(rc.UserName, m_game.Units.Single(u => u.m_id == player.Item.Id).m_name);
+			Assert.Equal(Rc.UserName, m_game.Units.Single(u => u.m_id == player.Item.Id).m_name);
 			Assert.Equal(new Vector3(0, 0, -10), player.transform.position);
 			ForeignPlayer bot = Object.FindObjectOfType<ForeignPlayer>();
 			Assert.Equal(m_game.Bot.m_id, bot.Item.Id);
@@ -217,15 +216,54 @@ namespace Game.Tests
 			LevelObjects.Bullet shot = Object.FindObjectOfType<LevelObjects.Bullet>();
 			Deliver(shot, "OnCollisionEnter", new Collision(player.GetComponent<Collider>(), new[] { new ContactPoint(player.transform.position) }));
 			Pump(2);
-			Assert.Equal(new[] { "Player>" + rc.UserName }, kills);
+			Assert.Equal(new[] { "Player>" + Rc.UserName }, kills);
 			Assert.Null(shot.Item);
 
+			// The bot leaves: its view (not pooled) is destroyed.
+			m_game.Remove(m_game.Bot, false);
+			Pump(1);
+			Assert.True(bot == null);
+
+			// The end of the game counts the battle and returns to the hangar.
+			int battles = StocksController.BattleCounter;
 			m_game.EndGame(1);
 			Pump(2);
+			Assert.Equal(battles + 1, StocksController.BattleCounter);
 			Assert.Equal("MainHangar", SceneManager.GetActiveScene().name);
 			Assert.Null(Core.Game.Instance.NetGame);
-			Assert.DoesNotContain(m_game.Units, u => u.m_name == rc.UserName);
-			Assert.True(rc.IsConnected);
+			Assert.DoesNotContain(m_game.Units, u => u.m_name == Rc.UserName);
+			Assert.True(Rc.IsConnected);
+		}
+
+		// J18: the AI's name is a text key ("Player" in English); ten kills in a row ask for the
+		// achievement, a death resets the count.
+		[Fact]
+		public void Kills_ReachTheRulesWithAiNamesLocalised_TenInARowAskForTheAchievement()
+		{
+			LogIn("", "");
+			Item avatar = JoinBattle().Item, bot = Object.FindObjectOfType<ForeignPlayer>().Item;
+			List<string> kills = new List<string>();
+			Core.Game.Instance.GameRules_OnKill = (killer, target) => kills.Add(killer + ">" + target);
+			bool died = false;
+			Core.Game.Instance.OnLocalPlayerDeath = () => died = true;
+
+			Explode(bot, avatar);
+			Assert.Equal(new[] { "Player>" + Rc.UserName }, kills);
+			Assert.True(died);
+
+			for (int i = 1; i <= 10; i++)
+			{
+				Assert.Null(Object.FindObjectOfType<UM_GameServiceManager>());
+				Explode(avatar, bot);
+			}
+			Assert.Equal(Rc.UserName + ">Player", kills[10]);
+			Assert.NotNull(Object.FindObjectOfType<UM_GameServiceManager>());
+
+			Object.Destroy(Object.FindObjectOfType<UM_GameServiceManager>().gameObject);
+			Explode(bot, avatar);
+			Explode(avatar, bot);
+			Assert.Equal(13, kills.Count);
+			Assert.Null(Object.FindObjectOfType<UM_GameServiceManager>());
 		}
 
 		// J19
@@ -242,9 +280,9 @@ namespace Game.Tests
 			Pump(2);
 			LevelObjects.Bullet bullet = Object.FindObjectOfType<LevelObjects.Bullet>();
 			float z = bullet.transform.position.z;
-			Pump(10);
+			Pump(5);
 			Assert.Equal(z + 20, bullet.transform.position.z, 2);
-			Pump(60);
+			Pump(30);
 			Assert.DoesNotContain(shot, m_game.Units);
 			Assert.False(bullet.gameObject.activeSelf);
 
@@ -329,23 +367,6 @@ namespace Game.Tests
 			Assert.Null(keeper.GetObjectComponent<Camera>("none"));
 		}
 
-		// RcClient (process-wide) aimed at this test's reception and logged in; "" logs in by device.
-		static Rc LogIn(string login, string password)
-		{
-			UIManager ui = Add<UIManager>();
-			RcClient.Instance.Disconnect();
-			RcClient.Instance.OnUpdate();
-			RcClient.Instance.Settings.ServerAddress = c_reception;
-			Rc rc = RcClient.Instance.Rc;
-			Assert.True(RcClient.Instance.Connect());
-			Pump(1);
-			Login.SendRequest(rc, rc.Guid, login, password, "device", "model|1024|os",
-				login.Length == 0 ? Login.ELoginFrom.FROM_NONE : Login.ELoginFrom.PASSWORD, null);
-			Pump(1);
-			Object.Destroy(ui.gameObject);
-			return rc;
-		}
-
 		// The reception sends the account to a battle; the level's objects come with its scene.
 		Player JoinBattle()
 		{
@@ -374,15 +395,20 @@ namespace Game.Tests
 			return Core.Game.Instance.Rules.LocalPlayer;
 		}
 
-		// The connections deliver between frames (AppEntry's net update), then a frame of 0.05 s.
-		static void Pump(int frames)
+		// caster's bullet explodes at target, as the caster's view (the avatar's, or the AI's on its behalf) asks.
+		void Explode(Item caster, Item target)
 		{
-			for (int i = 0; i < frames; i++)
+			GameServer.Unit bullet = m_game.Shoot(m_game.Units.Single(u => u.m_id == caster.Id), 1);
+			Pump(1);
+			if (caster == caster.Game.Avatar)
 			{
-				RcClient.Instance.OnUpdate();
-				Core.Game.Instance.OnUpdate();
-				Step(1, 0.05f);
+				caster.Game.Avatar.TryCreateExplosion(target.Position, bullet.m_id, false);
 			}
+			else
+			{
+				CreateExplosion.SendRequest(caster.Game, caster, target.Position, bullet.m_id, false);
+			}
+			Pump(2);
 		}
 
 		// The engine stand-in has no physics: the test sends the contact message as physics would.
@@ -436,17 +462,6 @@ namespace Game.Tests
 				prefab.gameObject.AddComponent<ObjectInPool>();
 			}
 			return prefab;
-		}
-
-		// A new object (under parent) holding a T.
-		static T Add<T>(Transform parent = null) where T : Component
-		{
-			GameObject node = new GameObject(typeof(T).Name);
-			if (parent != null)
-			{
-				node.transform.SetParent(parent, false);
-			}
-			return node.AddComponent<T>();
 		}
 	}
 }

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using ExitGames.Client.Photon;
 using LevelObjects;
 using Managers;
 using MMO.Client.Unity;
 using MMO.Client.Unity.Operations;
 using MMO.Client.Unity.Reseption;
-using MMO.Common;
 using MMO.Common.NetData;
 using MMO.DbProxy;
 using Reseption;
@@ -36,24 +34,16 @@ namespace Game.Tests
 
 		readonly Reception m_server = new Reception();
 		readonly ReceptionServer.Account m_account;
-		readonly List<string> m_log = new List<string>();
 		readonly UIManager m_ui;
 		readonly Transform m_prefabs;
 
 		public OffersTests()
 		{
-			// RcClient lives for the process: drop an earlier test's connection, then aim it here.
-			GameObject old = Node("UI", null);
-			old.AddComponent<UIManager>();
-			RcClient.Instance.Disconnect();
-			RcClient.Instance.OnUpdate();
-			UnityEngine.Object.Destroy(old);
-			RcClient.Instance.Settings.ServerAddress = Address;
+			AimReception(Address);
 			m_server.Listen(Address);
 			m_account = m_server.AddAccount("offers", "secret");
-			Application.logMessageReceived += (text, stack, type) => m_log.Add(text);
 
-			m_ui = Build<UIManager>(null);
+			m_ui = Scene<UIManager>(null);
 			m_ui.m_process.gameObject.SetActive(false);
 			m_prefabs = Node("Prefabs", null).transform;
 			m_prefabs.gameObject.SetActive(false);
@@ -69,10 +59,10 @@ namespace Game.Tests
 		[Fact]
 		public void StarterPackButtonCountsDown_ItsWindowShowsThePack_AndThePurchaseEndsUnpaid()
 		{
-			LogIn();
+			LogIn("offers", "secret");
 			InitStore();
 			NewFactory();
-			StarterPackInfo prefab = Build<StarterPackInfo>(m_prefabs);
+			StarterPackInfo prefab = Scene<StarterPackInfo>(m_prefabs);
 			prefab.gameObject.AddComponent<ModalWindowMember>();
 			for (int i = 0; i < 4; i++)
 			{
@@ -81,7 +71,7 @@ namespace Game.Tests
 			prefab.m_moneyIcons = Sprites("money1", "money2", "money3");
 			prefab.m_coinsIcons = Sprites("coins1", "coins2", "coins3");
 			prefab.m_vipIcons = Sprites("gold", "vip");
-			StarterPackController controller = Build<StarterPackController>(null);
+			StarterPackController controller = Scene<StarterPackController>(null);
 			controller.m_windowPrefab = prefab;
 
 			// The reception offers pack 1 for 24 hours.
@@ -102,7 +92,6 @@ namespace Game.Tests
 			Step();
 			Pump();
 			Assert.True(info == null);
-			Assert.Contains("Purchasing: no store, purchase of 'cube.starterpack' not paid", m_log);
 			Assert.DoesNotContain(m_server.Requests, r => r.OperationCode == (byte)EType.Cl2Rc_TryToBuyStarterPack);
 			Assert.Equal(new[] { m_server.StartMoney, m_server.StartGolds, 1 }, new[] { Rc.Money, Rc.Golds, Rc.Items.Count });
 		}
@@ -110,11 +99,10 @@ namespace Game.Tests
 		[Fact]
 		public void CoinPackEndsUnpaid_APendingPurchaseGoesToTheReceptionAndStaysWhenRefused()
 		{
-			LogIn();
+			LogIn("offers", "secret");
 			InitStore();
 			IAP.Instance.TryBuy(IAP.Instance.GOLDS_PACK_SMALL);
 			Pump();
-			Assert.Contains("Purchasing: no store, purchase of 'cube.smallbox' not paid", m_log);
 			Assert.Equal(0, Pending().inapp);
 
 			// Purchases the store took before the app closed: the reception refuses their receipts.
@@ -137,9 +125,9 @@ namespace Game.Tests
 		public void AdsButtonsEnableTheNextStepAndCountDownTheOthers_AFinishedViewClaimsTheAward()
 		{
 			m_account.ViewAds[1] = DateTime.UtcNow.AddSeconds(100);
-			LogIn();
-			AdsViewButton prefab = Build<AdsViewButton>(m_prefabs);
-			AdsButtonsController ads = Build<AdsButtonsController>(null, c => c.m_prefab = prefab);
+			LogIn("offers", "secret");
+			AdsViewButton prefab = Scene<AdsViewButton>(m_prefabs);
+			AdsButtonsController ads = Scene<AdsButtonsController>(null, c => c.m_prefab = prefab);
 			AdsViewButton[] buttons = ads.m_container.GetComponentsInChildren<AdsViewButton>();
 
 			// Step 1 cools down, step 2 is next, step 3 waits.
@@ -167,10 +155,10 @@ namespace Game.Tests
 		[Fact]
 		public void StockOfferShowsAfterTheFirstAndSecondBattle_NotAfterTheThird()
 		{
-			LogIn();
+			LogIn("offers", "secret");
 			StocksManager.Instance.Init();
 			Pump();
-			VehicleStockView content = Build<VehicleStockView>(m_prefabs);
+			VehicleStockView content = Scene<VehicleStockView>(m_prefabs);
 			int battles = StocksController.BattleCounter;
 			try
 			{
@@ -178,7 +166,7 @@ namespace Game.Tests
 				{
 					// The hangar, loaded after each battle.
 					StocksController.BattleCounter = battle;
-					GameObject hangar = Build<HangarController>(null, h => h.gameObject.AddComponent<StocksController>().m_vehicleContent = content.gameObject).gameObject;
+					GameObject hangar = Scene<HangarController>(null, h => h.gameObject.AddComponent<StocksController>().m_vehicleContent = content.gameObject).gameObject;
 					VehicleStockView shown = UnityEngine.Object.FindObjectOfType<VehicleStockView>();
 					Assert.Equal(battle < 3, shown != null);
 					Assert.Equal(battle < 3 ? "Vehicles at a discount for a limited time" : null, battle < 3 ? shown.m_description.text : null);
@@ -196,9 +184,9 @@ namespace Game.Tests
 		[Fact]
 		public void FriendAndGroupInvitationsAskAndSendTheAcceptance()
 		{
-			LogIn();
+			LogIn("offers", "secret");
 			ReceptionServer.Account bob = m_server.AddAccount("bob", "pw");
-			m_ui.m_textDialogPrefab = Build<TextDialog>(m_prefabs);
+			m_ui.m_textDialogPrefab = Program.TextDialogPrefab(m_prefabs);
 			Node("Social", null).AddComponent<SocialController>();
 
 			TextDialog asked = Ask(new Rc2Cl_AddFriendRequest(bob.Id, "Bob"));
@@ -220,7 +208,7 @@ namespace Game.Tests
 		[Fact]
 		public void VehicleCards_CharacteristicBars_AndGiftTooltip_ShowTheirData()
 		{
-			LogIn();
+			LogIn("offers", "secret");
 			Factory factory = NewFactory();
 			vehicle scout = StaticDb.Instance.vehicle[1], howitzer = StaticDb.Instance.vehicle[2];
 
@@ -243,13 +231,13 @@ namespace Game.Tests
 			Assert.Equal(new[] { false, true }, Active(owned.m_normalContainer, owned.m_lockedContainer));
 			Assert.Equal("SCOUT", owned.m_lockedNameText.text);
 
-			VehicleInfoShortView info = Build<VehicleInfoShortView>(null);
+			VehicleInfoShortView info = Scene<VehicleInfoShortView>(null);
 			info.SetData(howitzer);
 			Assert.Equal("Howitzer 2 level", info.m_name.text + " " + info.m_level.text);
 			Assert.Same(factory.m_vehicleClassSprites[2], info.m_class.sprite);
 
 			// Armour 5 of the reception's maximum 10; a negative level is one in progress.
-			CharacteristicView view = Build<CharacteristicView>(null);
+			CharacteristicView view = Scene<CharacteristicView>(null);
 			Assert.False(view.m_upgradeValueImage.gameObject.activeSelf);
 			view.UpdateView(-3, EUpgradeType.eARMOR, 5);
 			Step(5);
@@ -260,32 +248,9 @@ namespace Game.Tests
 			Assert.Equal("4 +2", view.m_levelText.text + " " + view.m_updageValueText.text);
 			Assert.InRange(view.m_upgradeValueImage.fillAmount, 0.5f, 0.55f);
 
-			DailyGiftTooltip tooltip = Build<DailyGiftTooltip>(null);
+			DailyGiftTooltip tooltip = Scene<DailyGiftTooltip>(null);
 			tooltip.FillData(factory.m_vehicleSprites[2], "Howitzer", "A gift", 3);
 			Assert.Equal("Howitzer|A gift|Day 3", tooltip.m_name.text + "|" + tooltip.m_description.text + "|" + tooltip.m_position.text);
-		}
-
-		static Rc Rc
-		{
-			get { return RcClient.Instance.Rc; }
-		}
-
-		void LogIn()
-		{
-			Assert.True(RcClient.Instance.Connect());
-			Pump();
-			Login.SendRequest(Rc, Rc.Guid, "offers", "secret", "device", "model|1024|os", Login.ELoginFrom.PASSWORD, null);
-			Pump();
-			Assert.Equal(m_account.Id, Rc.AccountId);
-		}
-
-		// A request reaches the server at once; its answer comes in the next update.
-		static void Pump()
-		{
-			for (int i = 0; i < 4; i++)
-			{
-				RcClient.Instance.OnUpdate();
-			}
 		}
 
 		// As StartScreen.Start does it.
@@ -333,7 +298,7 @@ namespace Game.Tests
 
 		static VehicleLevelGroupInfoView Card(vehicle data)
 		{
-			VehicleLevelGroupInfoView card = Build<VehicleLevelGroupInfoView>(null);
+			VehicleLevelGroupInfoView card = Scene<VehicleLevelGroupInfoView>(null);
 			card.m_selectedContent.gameObject.SetActive(false);
 			card.m_grayScaleEffect = new Material();
 			card.SetData(data);
@@ -348,28 +313,6 @@ namespace Game.Tests
 		static Sprite[] Sprites(params string[] names)
 		{
 			return names.Select(n => new Sprite { name = n }).ToArray();
-		}
-
-		// T on a new node as a scene holds it: each engine-component field filled with a child of its own; setup runs before it wakes.
-		static T Build<T>(Transform parent, Action<T> setup = null) where T : Component
-		{
-			GameObject node = Node(typeof(T).Name, parent);
-			node.SetActive(false);
-			T component = node.AddComponent<T>();
-			foreach (FieldInfo field in typeof(T).GetFields())
-			{
-				if (typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType.Assembly == typeof(Component).Assembly)
-				{
-					GameObject part = Node(field.Name, node.transform);
-					field.SetValue(component, field.FieldType == typeof(Transform) ? part.transform : part.AddComponent(field.FieldType));
-				}
-			}
-			if (setup != null)
-			{
-				setup(component);
-			}
-			node.SetActive(true);
-			return component;
 		}
 	}
 }

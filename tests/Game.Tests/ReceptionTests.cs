@@ -1,7 +1,6 @@
 using System;
 using MMO.Client.Unity.Operations;
 using MMO.Client.Unity.Reseption;
-using MMO.Common;
 using MMO.Common.NetData;
 using ELoginType = MMO.Common.Operations.ELoginType;
 using EUpgradeType = MMO.Common.Operations.EUpgradeType;
@@ -22,11 +21,8 @@ namespace Game.Tests
 
 		public ReceptionTests()
 		{
-			// RcClient lives for the process: drop what an earlier test left, then aim it at this server.
-			new UnityEngine.GameObject("UI").AddComponent<UI.UIManager>();
-			RcClient.Instance.Disconnect();
-			RcClient.Instance.OnUpdate();
-			RcClient.Instance.Settings.ServerAddress = c_address;
+			AimReception(c_address);
+			Add<UI.UIManager>(); // a dropped connection loads the Start scene through it
 			m_server.Listen(c_address);
 		}
 
@@ -37,44 +33,10 @@ namespace Game.Tests
 			base.Dispose();
 		}
 
-		private static Rc Rc
-		{
-			get { return RcClient.Instance.Rc; }
-		}
-
-		private static void Pump()
-		{
-			for (int i = 0; i < 3; i++)
-			{
-				RcClient.Instance.OnUpdate();
-				Step();
-			}
-		}
-
-		/// <summary>Connects, logs in (a device login without login) and returns the callback's outcome.</summary>
-		private static Login.Handler ConnectAndLogin(string login, string password, Login.ELoginFrom from)
-		{
-			if (!Rc.IsConnected)
-			{
-				Assert.True(RcClient.Instance.Connect());
-				Pump();
-				Assert.True(Rc.IsConnected);
-			}
-			Login.Handler result = null;
-			Login.SendRequest(Rc, Rc.Guid, login, password, "device", "model|1024|os", from, (h, ret) =>
-			{
-				Assert.Equal(EOpRet.SUCCESS, ret);
-				result = (Login.Handler)h;
-			});
-			Pump();
-			Assert.NotNull(result);
-			return result;
-		}
-
 		[Fact]
 		public void LoginRoundTripFillsTheAccountState()
 		{
-			ConnectAndLogin("", "", Login.ELoginFrom.FROM_NONE);
+			LogIn("", "");
 			Assert.StartsWith("?", Rc.UserName);
 
 			ReceptionServer.Account account = m_server.AddAccount("tester", "secret");
@@ -88,7 +50,7 @@ namespace Game.Tests
 			Rc.OnSlotChanged += () => slotEvents++;
 			Rc.OnViewAdsChanged += () => adsEvents++;
 
-			Assert.Equal(ELoginType.eNORMAL, ConnectAndLogin("tester", "secret", Login.ELoginFrom.PASSWORD).Response.m_eLoginType);
+			Assert.Equal(ELoginType.eNORMAL, LogIn("tester", "secret").Response.m_eLoginType);
 			Assert.Equal("tester", Rc.UserName);
 			Assert.Equal(account.Id, Rc.AccountId);
 			Assert.Equal(m_server.StartMoney, Rc.Money);
@@ -109,7 +71,7 @@ namespace Game.Tests
 		public void FailedLoginAndRefusedConnectionReachTheCallbackAndTheListener()
 		{
 			m_server.AddAccount("tester", "secret");
-			Assert.Equal(ELoginType.eFAULED, ConnectAndLogin("tester", "wrong", Login.ELoginFrom.PASSWORD).Response.m_eLoginType);
+			Assert.Equal(ELoginType.eFAULED, LogIn("tester", "wrong").Response.m_eLoginType);
 
 			m_server.Stop();
 			RcClient.Instance.OnUpdate();
@@ -133,7 +95,7 @@ namespace Game.Tests
 		[Fact]
 		public void ReceptionEventsRaiseTheirRcEvents()
 		{
-			ConnectAndLogin("", "", Login.ELoginFrom.FROM_NONE);
+			LogIn("", "");
 			Rc2Cl_AddFriendRequest friend = null;
 			Rc2Cl_ChangeItemUpgrade upgrade = null;
 			Rc.OnAddFriendRequest += data => friend = data;
@@ -152,7 +114,7 @@ namespace Game.Tests
 		[Fact]
 		public void SlotPurchaseChangesTheVehicleEquipmentSlots()
 		{
-			ConnectAndLogin("", "", Login.ELoginFrom.FROM_NONE);
+			LogIn("", "");
 			item vehicle;
 			Assert.True(Rc.TryToGetVehicleItem(1, out vehicle));
 			int itemId = vehicle.id.Value, changes = 0;

@@ -86,12 +86,12 @@ namespace Game.Tests
 			nav.m_rightButtonText = Node("RightText", null).AddComponent<Text>();
 			nav.m_headerText = Node("Header", null).AddComponent<Text>();
 			nav.m_deepPanel = Node("Deep", null).AddComponent<CanvasGroup>();
-			nav.m_upgradeController = Panel<UpgradesController>();
-			nav.m_vehicleLevelController = Panel<VehicleLevelListContoller>();
-			nav.m_shopPanel = Panel<ShopPanel>();
-			nav.m_collectionsController = Panel<CollectionsController>();
-			nav.m_equipmentController = Panel<EquipmentController>();
-			nav.m_warehouseController = Panel<WarehouseController>();
+			nav.m_upgradeController = Build<UpgradesController>(null);
+			nav.m_vehicleLevelController = Build<VehicleLevelListContoller>(null);
+			nav.m_shopPanel = Build<ShopPanel>(null);
+			nav.m_collectionsController = Build<CollectionsController>(null);
+			nav.m_equipmentController = Build<EquipmentController>(null);
+			nav.m_warehouseController = Build<WarehouseController>(null);
 			nav.m_mainScreenElements = Node("Main", null).AddComponent<ToggleContainer>();
 			RectTransform main = Node("MainContainer", nav.m_mainScreenElements.transform).AddComponent<RectTransform>();
 			main.sizeDelta = new Vector2(100, 40);
@@ -171,13 +171,6 @@ namespace Game.Tests
 				id = new Variant<int>(id), vehicle_id = new Variant<int>(vehicleId), equipment_type = new Variant<int>((int)type),
 				count = new Variant<int>(3), upgrade_type = new Variant<int>((int)upgrade), upgrade_value = new Variant<int>(level),
 			};
-		}
-
-		T Panel<T>() where T : Component
-		{
-			GameObject panel = Node(typeof(T).Name, null);
-			panel.SetActive(false);
-			return panel.AddComponent<T>();
 		}
 	}
 }
