@@ -174,13 +174,16 @@ public class AdsViewButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Reports the current token as finished whenever the button is disabled, with no result
-    /// callback.
+    /// Gives the current token back as not watched whenever the button is disabled, with no
+    /// result callback.
     /// </summary>
     void OnDisable()
     {
-        Cl2Rc_FinishRevardedAds.SendRequest(
-            RcClient.Instance.Rc, m_token, true, null);
+        if (!string.IsNullOrEmpty(m_token))
+        {
+            Cl2Rc_FinishRevardedAds.SendRequest(
+                RcClient.Instance.Rc, m_token, false, null);
+        }
     }
 
     private void CheckVideoAvaliable()

@@ -214,10 +214,12 @@ namespace Servers
 					}
 					return started;
 				case EType.Cl2Rc_FinishRevardedAds:
+					Cl2Rc_FinishRevardedAds.Request view = Read<Cl2Rc_FinishRevardedAds.Request>(request);
 					Cl2Rc_FinishRevardedAds.Response finished = new Cl2Rc_FinishRevardedAds.Response();
-					finished.m_bSuccess = account.AdsTokens.Remove(Read<Cl2Rc_FinishRevardedAds.Request>(request).m_token ?? "");
+					finished.m_bSuccess = account.AdsTokens.Remove(view.m_token ?? "");
 					finished.m_iGolds = account.Golds;
-					if (finished.m_bSuccess)
+					// A token given back unwatched (no reward) earns no chain award.
+					if (finished.m_bSuccess && !view.m_bNoReward)
 					{
 						account.FinishedAds++;
 					}

@@ -141,6 +141,13 @@ namespace Game.Tests
 			// A video is ready: the next step stays tappable.
 			Assert.True(buttons[1].m_button.interactable);
 
+			// Closed unwatched, the next step gives its token back with no reward; shown again, it takes a new one.
+			ads.Close();
+			Pump(1);
+			Assert.True(Sent<Cl2Rc_FinishRevardedAds.Request>(EType.Cl2Rc_FinishRevardedAds).m_bNoReward);
+			ads.Show();
+			Pump();
+
 			// The next step's view, watched to the end: its token goes back to the reception, then the award.
 			buttons[1].ShowAds();
 			RcClient.Instance.OnUpdate();

@@ -12,11 +12,11 @@ namespace MMO.Client.Unity.Operations
 		{
 		}
 
-		public static void SendRequest(Rc rc, string token, bool noReward, Action<IOperationHandler, EOpRet> callback)
+		public static void SendRequest(Rc rc, string token, bool finished, Action<IOperationHandler, EOpRet> callback)
 		{
 			Handler handler = new Handler();
 			handler.Request.m_token = token;
-			handler.Request.m_bNoReward = noReward;
+			handler.Request.m_bNoReward = !finished;
 			handler.Send(rc.Operations, EType.Cl2Rc_FinishRevardedAds, (h, ret) =>
 			{
 				if (ret == EOpRet.SUCCESS && handler.Response.m_bSuccess)
