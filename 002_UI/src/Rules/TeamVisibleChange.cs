@@ -20,6 +20,7 @@ namespace Rules
                 if (Core.Game.Instance.Rules == null)
                 {
                     yield return null;
+                    continue;
                 }
                 Core.Game.Instance.Rules.onChangeLocalPlayerTeam += OnChangeLocalPlayerTeam;
                 break;

@@ -31,9 +31,9 @@ namespace UI
 
 		public override void OnPointerDown (PointerEventData eventData)
 		{
-			// Set before the loop so a later exit or up restores the offset even if nothing moved.
+			// Set only when the content can move, so a later exit or up restores only an offset made.
 			m_bPressed = true;
-			m_bInAnim = true;
+			m_bInAnim = interactable;
 			for (int i = 0; i < transform.childCount; i++)
 			{
 				// If the button turns non-interactable between down and up, the shift is skipped

@@ -56,9 +56,9 @@ namespace UI
             bool first = id == 0;
 
             m_firstMethod.Toggle<Image>(first,
-                img => img.DOFade(first ? 1 : 0, 0.33f).SetEase(Ease.InCubic));
+                img => img.DOFade(first ? 1 : 0, m_animationTime).SetEase(Ease.InCubic));
             m_secondMethod.Toggle<Image>(!first,
-                img =>  img.DOFade(first ? 0.0f : 1.0f, 0.33f).SetEase(Ease.InCubic));
+                img =>  img.DOFade(first ? 0.0f : 1.0f, m_animationTime).SetEase(Ease.InCubic));
 
             // Listeners such as ControlsPanel switch the visible panel.
             if (Core.Game.Instance.OnChangeControlsMode != null)

@@ -118,10 +118,7 @@ namespace UI
 
         private void CheckSelected()
         {
-            if (RcClient.Instance.Rc.VehicleSlots.Any(vehicleSlot => vehicleSlot == m_data.id.Value))
-            {
-                m_selectedContent.gameObject.SetActive(true);
-            }
+            m_selectedContent.gameObject.SetActive(RcClient.Instance.Rc.VehicleSlots.Any(vehicleSlot => vehicleSlot == m_data.id.Value));
         }
 
         private string LevelText()

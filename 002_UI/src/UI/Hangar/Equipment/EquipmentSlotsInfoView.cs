@@ -104,8 +104,8 @@ namespace UI.Hangar.Equipment
 				text.gameObject.SetActive(false);
 			}
 
-			// Each update starts a new coroutine without stopping earlier ones, so several may run
-			// and the last to finish decides the shown icons.
+			// Each update stops the earlier wait, so only the current vehicle's slots are shown.
+			StopAllCoroutines();
 			StartCoroutine(WaitForSlots());
 		}
 

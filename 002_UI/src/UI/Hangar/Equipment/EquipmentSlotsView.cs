@@ -132,7 +132,7 @@ namespace UI.Hangar.Equipment
 
             yield return StartCoroutine(LoadData());
 
-            // If the slot request failed, the spinner stays on and no views are built.
+            // If the slot request failed, no views are built.
             if (!Reseption.RcClient.Instance.Rc.VehicleEquipmentSlots.ContainsKey(m_item.id.Value))
             {
                 yield break;
@@ -216,10 +216,9 @@ namespace UI.Hangar.Equipment
                         var h = handler as Cl2Rc_GetEquipmentSlots.Handler;
                         if (null != h)
                         {
-                            // A failed response leaves slotsAreLoaded false, so the loop below
-                            // keeps waiting.
-                            slotsAreLoaded = h.Response.m_success;
-                            if (slotsAreLoaded)
+                            // A failed response also ends the wait; FillView then finds no slots.
+                            slotsAreLoaded = true;
+                            if (h.Response.m_success)
                             {
                                 int vehicleListItemId = m_item.vehicle_id.Value;
                                 // Replaces m_item with the vehicle entry looked up by vehicle_id.
