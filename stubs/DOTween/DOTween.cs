@@ -50,6 +50,11 @@ namespace DG.Tweening
 			float deltaTime = Time.deltaTime;
 			foreach (Tween tween in s_tweens.ToArray())
 			{
+				// A tween killed during this frame's callbacks is skipped.
+				if (!s_tweens.Contains(tween))
+				{
+					continue;
+				}
 				// A tween whose target was destroyed is killed without completing.
 				if (tween.m_target == null)
 				{
@@ -64,6 +69,12 @@ namespace DG.Tweening
 					}
 				}
 			}
+		}
+
+		/// <summary>Kills the tweens of target without completing them; how many.</summary>
+		internal static int Kill(UnityEngine.Object target)
+		{
+			return s_tweens.RemoveAll(t => t.m_target == target);
 		}
 
 		// True when the tween has reached its end.
@@ -193,6 +204,11 @@ namespace DG.Tweening
 
 	public static class ShortcutExtensions
 	{
+		public static int DOKill(this Component target)
+		{
+			return Tween.Kill(target);
+		}
+
 		/// <summary>Rotates the local euler angles the shortest way round each axis.</summary>
 		public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
 		{

@@ -257,6 +257,8 @@ namespace Game.Tests
 				Assert.Equal(!fit, info.m_unloadButton.gameObject.activeSelf);
 				if (fit)
 				{
+					// Shown as a buy slot before (a reused view): the fitted item replaces it.
+					slots[0].ShowBuy(false, 50);
 					info.Load();
 				}
 				else
@@ -267,6 +269,7 @@ namespace Game.Tests
 				Assert.True(info == null);
 				Assert.Equal(new[] { fit ? 1 : -1 }, Rc.GetVehicleSlots(1));
 				Assert.Equal(fit, slots[0].m_equipmentContent.gameObject.activeSelf);
+				Assert.False(slots[0].m_buyContent.gameObject.activeSelf);
 				Assert.Equal(fit, summary.m_iconsSlots[0].gameObject.activeSelf);
 			}
 			Assert.Equal("10", summary.m_countsSlots[0].text);

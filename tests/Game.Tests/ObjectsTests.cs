@@ -13,6 +13,7 @@ using Rules;
 using Servers;
 using UI;
 using UI.Buttons;
+using UI.Animations;
 using UI.Controls;
 using UnityEngine;
 using UnityEngine.Events;
@@ -98,8 +99,20 @@ namespace Game.Tests
 			blinking.gameObject.AddComponent<AnimateBtn>().m_animSprite = lit;
 			Step(5);
 			Assert.Same(lit, blinking.sprite);
-			Step(5);
+			// Hidden while lit and shown again, it blinks back to its own sprite.
+			blinking.gameObject.SetActive(false);
+			blinking.gameObject.SetActive(true);
+			Step(10);
 			Assert.Same(normal, blinking.sprite);
+
+			// A fade-in started while a fade-out runs wins: the object stays shown.
+			AlphaFadeInOut fade = Add<AlphaFadeInOut>();
+			fade.FadeOut();
+			Step(2);
+			fade.FadeIn();
+			Step(10);
+			Assert.True(fade.gameObject.activeSelf);
+			Assert.Equal(1f, fade.GetComponent<CanvasGroup>().alpha);
 
 			// A pressed button's content drops 9, rises when the pointer leaves, drops when it is back.
 			Add<Factory>();
@@ -190,6 +203,14 @@ namespace Game.Tests
 			Step();
 			Assert.Equal(Vector4.zero, Joystick.GetValue("J17"));
 			Assert.Equal(Vector3.zero, stick.m_stick.transform.localPosition);
+
+			// A tap panel follows its own finger's touch, wherever it stands in the touch list.
+			panel.m_bTapControll = true;
+			panel.m_strName = "tap";
+			panel.OnPointerDown(new PointerEventData { pointerId = 1 });
+			Input.touches = new[] { new Touch { fingerId = 1, position = new Vector2(30, 40) } };
+			Step();
+			Assert.Equal(new Vector4(30, 40, 1, -1), Joystick.GetValue("tap"));
 		}
 
 		// J18: from the reception's Rc2Cl_JoinGame through the game server back to the hangar.
@@ -264,6 +285,31 @@ namespace Game.Tests
 			Explode(avatar, bot);
 			Assert.Equal(13, kills.Count);
 			Assert.Null(Object.FindObjectOfType<UM_GameServiceManager>());
+
+			// An NPC's state machine exits the state it leaves at each change.
+			List<string> steps = new List<string>();
+			Npc.NpcStateMachine machine = new Npc.NpcStateMachine(null, 0.5f);
+			machine.RegisterState(1, new State("patrol", steps));
+			machine.RegisterState(2, new State("attack", steps));
+			machine.ChangeState(1);
+			machine.ChangeState(2);
+			machine.ChangeState(1);
+			Assert.Equal(new[] { "patrol+", "patrol-", "attack+", "attack-", "patrol+" }, steps);
+		}
+
+		class State : Npc.NpcState
+		{
+			readonly string m_name;
+			readonly List<string> m_steps;
+
+			public State(string name, List<string> steps)
+			{
+				m_name = name;
+				m_steps = steps;
+			}
+
+			public override void Enter() { m_steps.Add(m_name + "+"); }
+			public override void Exit() { m_steps.Add(m_name + "-"); }
 		}
 
 		// J19
@@ -322,14 +368,25 @@ namespace Game.Tests
 			prefabs.gameObject.SetActive(false);
 			Core.Game.Instance.m_destructablePoolPerf = Add<DestructibleEnvPoolObj>(prefabs);
 			Core.GameSettings.ApplyAdditionalEnviroment();
-			DestructibleEnv near = Add<DestructibleEnv>(), far = Add<DestructibleEnv>();
+			DestructibleEnv near = Add<DestructibleEnv>(), far = Add<DestructibleEnv>(), ring = Add<DestructibleEnv>();
 			near.transform.position = new Vector3(5, 0, 5);
 			far.transform.position = new Vector3(205, 0, 5);
+			ring.transform.position = new Vector3(120, 0, 5);
 			Pump(10);
 			Assert.True(near.gameObject.activeSelf && !far.gameObject.activeSelf);
 			player.transform.position = new Vector3(200, 0, 0);
 			Pump(10);
 			Assert.True(!near.gameObject.activeSelf && far.gameObject.activeSelf);
+
+			// Lag (4 fps) hides it all; once it is over, the ring 5 to 9 cells from the player comes
+			// back, and when the player drives off the update job hides it again.
+			Step(4, 0.25f);
+			Assert.False(far.gameObject.activeSelf || ring.gameObject.activeSelf);
+			Step(70);
+			Assert.True(ring.gameObject.activeSelf);
+			player.transform.position = new Vector3(400, 0, 0);
+			Step(10);
+			Assert.False(ring.gameObject.activeSelf);
 		}
 
 		// J20

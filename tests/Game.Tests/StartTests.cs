@@ -64,7 +64,7 @@ namespace Game.Tests
 			AppEntry second = new GameObject("AppEntry").AddComponent<AppEntry>();
 			Step();
 			Assert.True(first != null && second == null);
-			Assert.Throws<Exception>(() => Debug.LogError("broken"));
+			Assert.StartsWith("broken\n", Assert.Throws<Exception>(() => Debug.LogError("broken")).Message);
 			Debug.Log("fine");
 
 			GameServer gameServer = new GameServer("INGAME.NONAME");
@@ -116,12 +116,14 @@ namespace Game.Tests
 			Reload();
 			Assert.True(Run(() => SceneManager.GetActiveScene().name == "MainHangar"));
 
-			// An auto-login on another protocol is refused: the connecting dialog closes, auto-login
-			// stays cleared, and the screen still reports the failed connection when the wait runs out.
+			// An auto-login on another protocol is refused: the connecting dialog closes, the update
+			// panel shows, auto-login stays cleared, and the screen still reports the failed connection
+			// when the wait runs out.
 			m_server.ProtocolId = "0";
 			start = Reload();
 			Assert.True(Run(() => ConnectingDialog() != null));
 			Assert.True(Run(() => ConnectingDialog() == null));
+			Assert.True(start.m_loginFauled.gameObject.activeSelf);
 			Assert.False(StartScreen.AutoLogin);
 			Assert.False(start.m_connectFauledDlg.gameObject.activeSelf);
 			Assert.True(Run(() => start.m_connectFauledDlg.gameObject.activeSelf));

@@ -33,9 +33,9 @@ namespace EntryPoint
 
         void HandleLog(string logString, string stackTrace, LogType type)
         {
-            if (type != LogType.Log)
+            if (type == LogType.Error || type == LogType.Exception)
             {
-                string strEx = stackTrace;
+                string strEx = logString + "\n" + stackTrace;
                 throw new Exception(strEx);
             }
         }

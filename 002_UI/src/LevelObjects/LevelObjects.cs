@@ -293,6 +293,7 @@ namespace LevelObjects
                         {
                             CreateExplosion.SendRequest(castedItem.Caster.Game,
                                 castedItem.Caster, vPos, Item.Id, bSafely);
+                            m_bExplosion = true;
                         }
                     }
                 }
@@ -679,7 +680,7 @@ namespace LevelObjects
 
             if (!GameSettings.AdditionalEnviromentIsOn) return;
 
-            StartCoroutine(UpdateCellsJob());
+            StartCoroutine("UpdateCellsJob");
         }
 
         void Update()
@@ -736,7 +737,7 @@ namespace LevelObjects
                 }
                 else if(m_wasLag && (m_wasLagCooldown <= 0))
                 {
-                    StartCoroutine(RestoreEnviroment());
+                    StartCoroutine("RestoreEnviroment");
                     m_wasLag = false;
                     
                 }
@@ -785,6 +786,7 @@ namespace LevelObjects
                     if (currentStep % step == 0)
                     {
                         EnabledCell(it, true);
+                        m_arCurrFrameActiveCells.Add(it);
                     }
                     currentStep++;
 
@@ -810,6 +812,7 @@ namespace LevelObjects
                     if (currentStep % step == 0)
                     {
                         EnabledCell(it, true);
+                        m_arCurrFrameActiveCells.Add(it);
                     }
                     currentStep++;
                 }
@@ -833,6 +836,7 @@ namespace LevelObjects
                     {
 
                         EnabledCell(it, true);
+                        m_arCurrFrameActiveCells.Add(it);
                     }
                     currentStep++;
                 }
@@ -873,10 +877,10 @@ namespace LevelObjects
 
         void OnAdditionalEnviromentChanged(bool value)
         {
-            StopCoroutine(UpdateCellsJob());
+            StopCoroutine("UpdateCellsJob");
             if (value)
             {
-                StartCoroutine(UpdateCellsJob());
+                StartCoroutine("UpdateCellsJob");
             }
            else
             {
@@ -984,8 +988,8 @@ namespace LevelObjects
             {
                 // Falls back to the parent's ItemView when the collider is on a child of the
                 // player.
-                ItemView userView = col.GetComponent<ItemView>() ??
-                    col.transform.parent.GetComponent<ItemView>();
+                ItemView userView = col.GetComponent<ItemView>();
+                if (userView == null) userView = col.transform.parent.GetComponent<ItemView>();
 
                 if (userView == null) return;
 

@@ -55,14 +55,13 @@ namespace Npc
 		}
 
 		/// <summary>
-		/// Exit runs on the state from two changes ago, not on the one being left, which stays as
-		/// the previous state until the next change.
+		/// Exit runs on the state being left, which becomes the previous state.
 		/// </summary>
 		public void ChangeState(byte stateId)
 		{
-			if (m_previousState != null)
+			if (m_currentState != null)
 			{
-				m_previousState.Exit();
+				m_currentState.Exit();
 			}
 			m_previousState = m_currentState;
 			m_currentState = null;

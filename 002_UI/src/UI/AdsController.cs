@@ -77,6 +77,7 @@ namespace UI
                 m_adsButton.DOAnchorPos(m_startPosition, m_animationTime).SetEase(m_easeType).OnComplete(
                     () =>
                     {
+                        m_moving = false;
                         StartCoroutine(CheckForVideo());
                     });
             }
@@ -90,12 +91,15 @@ namespace UI
                 if (m_moving)
                 {
                     yield return null;
+                    continue;
                 }
 
                 var videoIsReady = Advertisement.isSupported && Advertisement.IsReady("rewardedVideo");
-                if (m_adsButton.anchoredPosition == m_startPosition)
+                // Already where the video's state puts it: nothing to move.
+                if (m_adsButton.anchoredPosition == (videoIsReady ? m_startPosition : Vector2.zero))
                 {
                     yield return null;
+                    continue;
                 }
                 m_moving = true;
 

@@ -8,14 +8,20 @@ namespace UI
 	{
 
 		public Sprite m_animSprite;
+		private Sprite m_defSprite;
 
 		/// <summary>
 		/// Starts a new blink loop each time the object is enabled; Unity stops the coroutine when
-		/// it is disabled.
+		/// it is disabled, and the sprite it started with is put back.
 		/// </summary>
 		void OnEnable()
 		{
 			StartCoroutine(StartAnimateBtn());
+		}
+
+		void OnDisable()
+		{
+			GetComponent<Image>().sprite = m_defSprite;
 		}
 
 		IEnumerator StartAnimateBtn()
@@ -24,7 +30,7 @@ namespace UI
 			var image = GetComponent<Image>();
 			// The sprite at start is kept as the one to restore, switching to m_animSprite every
 			// 0.5 s.
-			Sprite def = image.sprite;
+			m_defSprite = image.sprite;
 
 			while (true)
 			{
@@ -32,7 +38,7 @@ namespace UI
 				image.sprite = m_animSprite;
 
 				yield return new WaitForSeconds(0.5f);
-				image.sprite = def;
+				image.sprite = m_defSprite;
 			}
 		}
 	}

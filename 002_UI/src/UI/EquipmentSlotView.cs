@@ -181,18 +181,19 @@ namespace UI
 		/// <param name="equipment">Информация про оборудование.</param>
 		public void ShowEquipment(EquipmentInfo equipment)
 		{
-			// A null item shows the empty state but leaves EquipmentInfo pointing at the item
-			// previously shown.
+			// A null item shows the empty state and clears EquipmentInfo.
 			if (equipment == null)
 			{
 				m_emptyContent.gameObject.SetActive(true);
 				m_buyContent.gameObject.SetActive(false);
 				m_equipmentContent.gameObject.SetActive(false);
+				EquipmentInfo = null;
 
 				return;
 			}
 
 			m_emptyContent.gameObject.SetActive(false);
+			m_buyContent.gameObject.SetActive(false);
 			m_equipmentContent.gameObject.SetActive(true);
 
 			m_equipmentBackgroundColor.color = LevelObjects.Factory.Instance.GetEquipmentBackgroundColor(equipment.m_type);

@@ -485,13 +485,14 @@ public class StartScreen : MonoBehaviour
 
             Debug.Log("Login FAULED, code:" + retCode.ToString());
 
-			// On an ePROTOCOL_ERROR failure only the connecting dialog is closed. Any other failure type
-			// leaves it open.
-			if(loginHandler.Response.m_eLoginType == ELoginType.ePROTOCOL_ERROR)
+			// An eFAULED failure closes the connecting dialog and shows the connection-failed one; an
+			// ePROTOCOL_ERROR failure shows the update panel. Any other failure type leaves it open.
+			if(loginHandler.Response.m_eLoginType == ELoginType.eFAULED)
 			{
 				SetConnectionState(false);
+				m_connectFauledDlg.gameObject.SetActive(true);
 			}
-			else if (loginHandler.Response.m_eLoginType == ELoginType.eFAULED)
+			else if (loginHandler.Response.m_eLoginType == ELoginType.ePROTOCOL_ERROR)
 			{
 				SetConnectionState(false);
 				m_loginFauled.gameObject.SetActive(true);

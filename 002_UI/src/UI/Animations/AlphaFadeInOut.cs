@@ -27,6 +27,7 @@ namespace UI.Animations
 		public void FadeIn()
 		{
 			gameObject.SetActive(true);
+			m_canvasGroup.DOKill();
 			m_canvasGroup.alpha = m_minAlpha;
 			m_canvasGroup.DOFade(m_maxAlpha, m_animationTime).SetEase(m_easeType);
 		}
@@ -36,6 +37,7 @@ namespace UI.Animations
 		/// </summary>
 		public void FadeOut()
 		{
+			m_canvasGroup.DOKill();
 			m_canvasGroup.DOFade(m_minAlpha, m_animationTime).SetEase(m_easeType).OnComplete(() => {
 				gameObject.SetActive(false);
 			});

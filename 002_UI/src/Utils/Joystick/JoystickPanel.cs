@@ -70,7 +70,7 @@ namespace Utils.Joystick
             if (m_bDown == true)
             {
                 if (m_iPointerId == -1) { vVal = Input.mousePosition; }
-                else if (Input.touchCount > m_iPointerId) { vVal = Input.touches[m_iPointerId].position; }
+                else { foreach (Touch touch in Input.touches) { if (touch.fingerId == m_iPointerId) { vVal = touch.position; } } }
                 vVal.z = 1;
             }
             else
