@@ -354,6 +354,9 @@ namespace Game.Tests
 			Pump(1);
 			Assert.DoesNotContain(drop, m_game.Units);
 			Assert.True(dropView == null);
+			// A drop whose prefab has no view is logged and left unshown; the battle goes on.
+			m_game.AddDrop(1, new float[] { 5, 0, 5 });
+			Pump(1);
 
 			EnamyRadarHideZone zone = Add<EnamyRadarHideZone>();
 			Step();
@@ -441,7 +444,7 @@ namespace Game.Tests
 			bullet.GetComponent<LevelObjects.Bullet>().m_mineBipBipView = Add<Transform>(bullet);
 			factory.m_objectPrefabs = new[] { player, foreign };
 			factory.m_bulletPrefabs = new[] { null, bullet, bullet };
-			factory.m_dropPrefabs = new[] { Prefab<DropView>("Drop", true) };
+			factory.m_dropPrefabs = new[] { Prefab<DropView>("Drop", true), Prefab<ObjectInPool>("Crate", false) };
 			Add<EnterToWorldListener>();
 			Add<GameRules>().m_miniMap = Add<UI.MiniMap.View>();
 			// A marker shown to the enemies of team 1 only.
