@@ -19,13 +19,12 @@ namespace MMO.Common.World
         void OnUpdate();
 
         /// <summary>
-        /// Property keys are bytes despite the parameter name strName; SetProperty reports success
-        /// as a bool.
+        /// Property keys are bytes; SetProperty reports success as a bool.
         /// </summary>
-        bool IsHaveProperty(byte strName);
-        bool SetProperty(byte strName, object val);
+        bool IsHaveProperty(byte key);
+        bool SetProperty(byte key, object val);
 
-        object GetProperty(byte strName);
+        object GetProperty(byte key);
 
 		SceneObjectSerializeWrapper ToSerialize();
 		void FromSerialize(SceneObjectSerializeWrapper wrapper);
