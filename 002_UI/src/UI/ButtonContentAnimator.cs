@@ -43,13 +43,12 @@ namespace UI
 					break;
 				}
 
-				var child = transform.GetChild(i);
-				var image = child as RectTransform;
-				if (image != null)
+				var childRect = transform.GetChild(i) as RectTransform;
+				if (childRect != null)
 				{
 					if (transition == Transition.SpriteSwap)
 					{
-						image.localPosition += new Vector3(0, -9, 0);
+						childRect.localPosition += new Vector3(0, -9, 0);
 					}
 				}
 			}
@@ -70,13 +69,12 @@ namespace UI
 						break;
 					}
 				
-					var child = transform.GetChild(i);
-					var image = child as RectTransform;
-					if (image != null)
+					var childRect = transform.GetChild(i) as RectTransform;
+					if (childRect != null)
 					{
 						if (transition == Transition.SpriteSwap)
 						{
-							image.localPosition += new Vector3(0, -9, 0);
+							childRect.localPosition += new Vector3(0, -9, 0);
 						}
 					}
 				}
@@ -96,13 +94,12 @@ namespace UI
 						break;
 					}
 				
-					var child = transform.GetChild(i);
-					var image = child as RectTransform;
-					if (image != null)
+					var childRect = transform.GetChild(i) as RectTransform;
+					if (childRect != null)
 					{
 						if (transition == Transition.SpriteSwap)
 						{
-							image.localPosition += new Vector3(0, 9, 0);
+							childRect.localPosition += new Vector3(0, 9, 0);
 						}
 					}
 				}
@@ -124,13 +121,12 @@ namespace UI
 						break;
 					}
 				
-					var child = transform.GetChild(i);
-					var image = child as RectTransform;
-					if (image != null)
+					var childRect = transform.GetChild(i) as RectTransform;
+					if (childRect != null)
 					{
 						if (transition == Transition.SpriteSwap)
 						{
-							image.localPosition += new Vector3(0, 9, 0);
+							childRect.localPosition += new Vector3(0, 9, 0);
 						}
 					}
 				}

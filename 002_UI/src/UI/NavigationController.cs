@@ -211,7 +211,7 @@ namespace UI
             TryFadeInTransition(controller);
             m_openedControllers.Push(controller);
 
-            var onBackClick = new UnityAction(() =>
+            var onHomeClick = new UnityAction(() =>
             {
                 ShowMainElements();
                 // Home closes every stacked panel at once and restores the main screen, then
@@ -268,7 +268,7 @@ namespace UI
             Setup(backTransitionCallback == null? LocalizedText.GetText("BUTTON.BACK").ToUpper(): backTransitionName,
                 onArrowBackClick,
                 LocalizedText.GetText("NAVIGATION.HANGAR").ToUpper(),
-                onBackClick);
+                onHomeClick);
         }
 
         private void HideMainElements(bool needToSavePosition)
@@ -326,14 +326,14 @@ namespace UI
             {
                 // The previous top panel is hidden outright when it has no transition component,
                 // otherwise faded out.
-                var condition = m_openedControllers.Peek().GetComponent<ITransition>();
-                if (condition == null)
+                var previousTransition = m_openedControllers.Peek().GetComponent<ITransition>();
+                if (previousTransition == null)
                 {
                     m_openedControllers.Peek().SetActive(false);
                 }
                 else
                 {
-                    condition.FadeOut();
+                    previousTransition.FadeOut();
                 }
             }
             var nextTransition = controller.GetComponent<ITransition>();
@@ -351,14 +351,14 @@ namespace UI
 
         private void TryFadeOutTransition(GameObject controller)
         {
-            var condition = controller.GetComponent<ITransition>();
-            if (condition == null)
+            var transition = controller.GetComponent<ITransition>();
+            if (transition == null)
             {
                 controller.SetActive(false);
             }
             else
             {
-                condition.FadeOut();
+                transition.FadeOut();
             }
         }
         #region Callbacks

@@ -58,11 +58,11 @@ namespace UI
 			// Filled in by the ShowDialog callback, which has to run before ShowDialog returns,
 			// because modalWindow is used right after.
 			ModalWindow modalWindow = null;
-			var statusStock =
+			var stockView =
 				UIManager.Instance().ShowDialog<VehicleStockView>(m_vehicleContent, string.Empty, window => { modalWindow = window; });
 			modalWindow.SetAreaClosable();
 			// A HangarController must be on the same object.
-			statusStock.SetView(stockId, modalWindow, GetComponent<HangarController>().m_navigationController);
+			stockView.SetView(stockId, modalWindow, GetComponent<HangarController>().m_navigationController);
 		}
 	}
 }

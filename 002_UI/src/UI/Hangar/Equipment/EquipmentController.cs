@@ -107,13 +107,13 @@ namespace UI.Hangar.Equipment
 		{
 			ChooseEquipment(HangarController.CurrentVehicleId);
 			HangarController.onSelectSlot += OnChangeSlot;
-			RcClient.Instance.Rc.OnChangeItemUpgrade += OnChangeItemUprgade;
+			RcClient.Instance.Rc.OnChangeItemUpgrade += OnChangeItemUpgrade;
 		}
 
 		private void OnDisable()
 		{
 			HangarController.onSelectSlot -= OnChangeSlot;
-			RcClient.Instance.Rc.OnChangeItemUpgrade -= OnChangeItemUprgade;
+			RcClient.Instance.Rc.OnChangeItemUpgrade -= OnChangeItemUpgrade;
 		}
 
 		private void OnChangeSlot(int slot)
@@ -124,7 +124,7 @@ namespace UI.Hangar.Equipment
 		/// <summary>
 		/// Any upgrade change can alter which equipment is available, so the whole list is rebuilt.
 		/// </summary>
-		private void OnChangeItemUprgade(MMO.Common.NetData.Rc2Cl_ChangeItemUpgrade obj)
+		private void OnChangeItemUpgrade(MMO.Common.NetData.Rc2Cl_ChangeItemUpgrade data)
 		{
 			ChooseEquipment(HangarController.CurrentVehicleId);
 		}
