@@ -274,7 +274,7 @@ public class StartScreen : MonoBehaviour
 	    // Caps rendering at 25 frames per second on the login screen.
 	    Application.targetFrameRate = 25;
 
-        UnityEngine.CrashLog.CrashReporting.Init("YOUR_CRASH_REPORTING_PROJECT_ID", Application.version, SystemInfo.deviceUniqueIdentifier.ToString());
+        UnityEngine.CrashLog.CrashReporting.Init("YOUR_CRASH_REPORTING_PROJECT_ID", Application.version, SystemInfo.deviceUniqueIdentifier);
 
 		m_loginFauled.gameObject.SetActive(false);
 		m_connectFauledDlg.gameObject.SetActive(false);

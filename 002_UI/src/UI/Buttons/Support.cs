@@ -28,7 +28,7 @@ namespace UI.Buttons
         private void OnClick()
         {
             // The device ID is put in the subject.
-            var subject = MyEscapeURL(SystemInfo.deviceUniqueIdentifier.ToString() + " / " + m_strSubject);
+            var subject = MyEscapeURL(SystemInfo.deviceUniqueIdentifier + " / " + m_strSubject);
             var body = MyEscapeURL(m_strBody + " FROM:" + SystemInfo.deviceModel + " " + SystemInfo.operatingSystem + "\n Расскажите нам о Вашей проблеме: ");
             Application.OpenURL("mailto:" + Mail + "?subject=" + subject + "&body=" + body);
         }

@@ -102,8 +102,7 @@ namespace UI.Controls
 
 			// One frame of delay lets layout settle before the tween reads the sizes.
 			yield return null;
-			Vector2 preferedSize = new Vector2(m_layoutElement.preferredWidth, resultHeight);
-			m_layoutElement.DOPreferredSize(preferedSize, m_animationTime).SetEase(m_easeType)
+			m_layoutElement.DOPreferredSize(new Vector2(m_layoutElement.preferredWidth, resultHeight), m_animationTime).SetEase(m_easeType)
 				.OnComplete(() =>
 					{
 						// State is committed only when the tween completes.
