@@ -404,7 +404,7 @@ namespace Core
                 // it.
                 if (m_poolInstance == null)
                 {
-                    m_poolInstance = Instantiate(m_destructablePoolPerf) as LevelObjects.DestructibleEnvPoolObj;
+                    m_poolInstance = Instantiate(m_destructablePoolPerf);
                 }
 
                 return m_poolInstance;
@@ -471,11 +471,11 @@ namespace Core
             // 2:100, 3:300 with xp 150 give 2; if nothing is reached, id 1 is used.
             long id = 1;
 
-            foreach (var obj in StaticDb.Instance.levelup)
+            foreach (var levelup in StaticDb.Instance.levelup)
             {
-                if (xp >= obj.Value.xp.Value)
+                if (xp >= levelup.Value.xp.Value)
                 {
-                    id = obj.Key;
+                    id = levelup.Key;
                 }
             }
 
@@ -489,11 +489,11 @@ namespace Core
         {
             long id = 1;
 
-            foreach (var obj in StaticDb.Instance.levelup)
+            foreach (var levelup in StaticDb.Instance.levelup)
             {
-                if (xp >= obj.Value.xp.Value)
+                if (xp >= levelup.Value.xp.Value)
                 {
-                    id = obj.Key;
+                    id = levelup.Key;
                 }
             }
 

@@ -18,9 +18,9 @@ namespace LevelObjects
             if (bullet.Item == null)
                 return;
 
-            var item = transform.parent.GetComponent<ItemView>();
+            var ownerView = transform.parent.GetComponent<ItemView>();
 
-            if (bullet.Item.Team == item.Item.Team)
+            if (bullet.Item.Team == ownerView.Item.Team)
                 return;
 
             if (bullet.IsMine)

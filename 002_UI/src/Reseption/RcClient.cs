@@ -21,19 +21,19 @@ namespace Reseption
 
         public Action<ERcConnectState> OnChangeConnectState;
 
-        private static RcClient s_rc;
+        private static RcClient s_instance;
         public static RcClient Instance
         {
             get
             {
-                if (s_rc == null)
+                if (s_instance == null)
                 {
-                    s_rc = new RcClient();
+                    s_instance = new RcClient();
                     // Init must run before any member that touches m_rc or m_peer, so the getter
                     // does it right after construction.
-                    s_rc.Init();
+                    s_instance.Init();
                 }
-                return s_rc;
+                return s_instance;
             }
         }
 

@@ -60,7 +60,7 @@ namespace UI
 			
 			// Client-side checks first. Any rejection shows the minimum-symbols error, whatever
 			// the cause.
-			if (PreprocessText(m_input.text))
+			if (IsValidName(m_input.text))
             {
 				m_buttonOk.gameObject.SetActive(false);
 				m_buttonCancel.gameObject.SetActive(false);
@@ -110,7 +110,7 @@ namespace UI
         /// Accepts 1 to 12 characters with none of the listed characters. It does not trim, so "
         /// " passes.
         /// </summary>
-        private bool PreprocessText(string strName)
+        private bool IsValidName(string strName)
 	    {
 		    if (strName == string.Empty)
 		    {

@@ -125,13 +125,13 @@ namespace UI
         public void OnHelp()
         {
             // Subject carries the device identifier so support mail can be matched to a device.
-            var shortDeviceIntifier = MyEscapeURL(
-                SystemInfo.deviceUniqueIdentifier.ToString() + " / Tech help");
-            var moreInfo = MyEscapeURL("Tech help FROM:" + SystemInfo.deviceModel + " " + SystemInfo.operatingSystem +
+            var subject = MyEscapeURL(
+                SystemInfo.deviceUniqueIdentifier + " / Tech help");
+            var body = MyEscapeURL("Tech help FROM:" + SystemInfo.deviceModel + " " + SystemInfo.operatingSystem +
                                "\n Расскажите нам о Вашей проблеме: ");
             // Both parts are escaped first; an unescaped space, newline or "&" would cut the
             // subject or body short in the mailto URL.
-            Application.OpenURL("mailto:" + Mail + "?subject=" + shortDeviceIntifier+ "&body=" + moreInfo);
+            Application.OpenURL("mailto:" + Mail + "?subject=" + subject+ "&body=" + body);
             OnCloseMenu();
         }
 

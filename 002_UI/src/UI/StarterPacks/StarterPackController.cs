@@ -29,26 +29,26 @@ namespace UI.StarterPacks
         /// Built lazily from the static database: entries grouped by starter_pack_id, in the order
         /// the database yields them.
         /// </summary>
-        private Dictionary<int, List<starter_pack_entry>> s_packEntries;
+        private Dictionary<int, List<starter_pack_entry>> m_packEntries;
 
 
         private Dictionary<int, List<starter_pack_entry>> PackEntries
         {
             get
             {
-                if (s_packEntries == null)
+                if (m_packEntries == null)
                 {
-                    s_packEntries = new Dictionary<int, List<starter_pack_entry>>();
-                    foreach (var starter_pack_entry in StaticDb.Instance.starter_pack_entry.Values)
+                    m_packEntries = new Dictionary<int, List<starter_pack_entry>>();
+                    foreach (var entry in StaticDb.Instance.starter_pack_entry.Values)
                     {
-                        if (!s_packEntries.ContainsKey(starter_pack_entry.starter_pack_id.Value))
+                        if (!m_packEntries.ContainsKey(entry.starter_pack_id.Value))
                         {
-                            s_packEntries.Add(starter_pack_entry.starter_pack_id.Value, new List<starter_pack_entry>());
+                            m_packEntries.Add(entry.starter_pack_id.Value, new List<starter_pack_entry>());
                         }
-                        s_packEntries[starter_pack_entry.starter_pack_id.Value].Add(starter_pack_entry);
+                        m_packEntries[entry.starter_pack_id.Value].Add(entry);
                     }
                 }
-                return s_packEntries;
+                return m_packEntries;
             }
         }
 
@@ -128,13 +128,13 @@ namespace UI.StarterPacks
                 return;
             }
 
-            var starter_pack = StaticDb.Instance.starter_pack[m_starterPackId];
+            var starterPack = StaticDb.Instance.starter_pack[m_starterPackId];
             UIManager.Instance().ShowDialog(m_windowPrefab,
                                             (info, window) =>
                                             {
                                                 // Throws if the static database has no entries for
                                                 // this pack id.
-                                                info.SetData(starter_pack, PackEntries[starter_pack.id.Value]);
+                                                info.SetData(starterPack, PackEntries[starterPack.id.Value]);
                                                 window.SetAreaClosable();
                                             });
         }
