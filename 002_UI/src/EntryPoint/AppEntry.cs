@@ -35,8 +35,7 @@ namespace EntryPoint
         {
             if (type == LogType.Error || type == LogType.Exception)
             {
-                string strEx = logString + "\n" + stackTrace;
-                throw new Exception(strEx);
+                throw new Exception(logString + "\n" + stackTrace);
             }
         }
 

@@ -228,7 +228,7 @@ namespace LevelObjects
 
                     if (m_hitExplosionEffect != null)
                     {
-                        ObjectInPool explEffect = Factory.Instance.SpawnEffect(m_hitExplosionEffect,
+                        Factory.Instance.SpawnEffect(m_hitExplosionEffect,
                             col.contacts[0].point + vDir, Quaternion.LookRotation(vDir), 5.0f);
                     }
                 }
@@ -414,7 +414,7 @@ namespace LevelObjects
         IEnumerator AnimateRandomTree()
         {
             Vector3 vStartPos = transform.position;
-            Vector3 vStartAngles = transform.up;
+            Vector3 vStartUp = transform.up;
 
             GetComponent<Rigidbody>().Sleep();
 
@@ -426,7 +426,7 @@ namespace LevelObjects
             {
                 yield return new WaitForSeconds(fTimeDelay);
 
-                float fAnglDif = Vector3.Angle(vStartAngles, transform.up);
+                float fAnglDif = Vector3.Angle(vStartUp, transform.up);
 
                 // A tree breaks when pushed more than 4 units on x or z from its start, or tilted
                 // past 45 degrees from its starting up vector.
@@ -511,10 +511,10 @@ namespace LevelObjects
 
                     if (m_deathEffect != null)
                     {
-                        ObjectInPool pool = Factory.Instance.SpawnEffect(m_deathEffect, transform.position,
+                        ObjectInPool spawnedEffect = Factory.Instance.SpawnEffect(m_deathEffect, transform.position,
                             transform.rotation, 10.0f);
 
-                        Rigidbody rigidbody = pool.GetComponent<Rigidbody>();
+                        Rigidbody rigidbody = spawnedEffect.GetComponent<Rigidbody>();
 
                         rigidbody.Sleep();
                         rigidbody.velocity = Vector3.zero;
@@ -573,13 +573,13 @@ namespace LevelObjects
             // Lag level only ever rises: a value is stored only when its byte is higher than the
             // current one, so once Bad it stays Bad and the enable step stays 3 for the rest of
             // this object's life.
-            set { 	byte newByte = (byte)value; if ( (byte)m_lagLevel < newByte) m_lagLevel = value; }
+            set { if (m_lagLevel < value) m_lagLevel = value; }
         }
         /// <summary>
         /// Every Nth qualifying cell is enabled: 1 when Good, 2 when Okay, 3 when Bad, so at Bad
         /// only cells 0, 3, 6 and so on in list order are shown.
         /// </summary>
-        int GetEnableStep
+        int EnableStep
         {
             get
             {
@@ -710,7 +710,7 @@ namespace LevelObjects
 
             if (m_timeleft <= 0.0)
             {
-                float fps = (float)m_accum/(float)m_frames;
+                float fps = m_accum/m_frames;
 
                 // Below 10 fps the environment is switched off once per lag episode; each further
                 // slow interval resets the cooldown, so recovery needs 10 intervals of 0.5 s,
@@ -759,7 +759,7 @@ namespace LevelObjects
             if (!GameSettings.AdditionalEnviromentIsOn) yield break;
             Debug.Log("Restore enviroment");
 
-            int step = GetEnableStep;
+            int step = EnableStep;
             int currentStep = 0;
 
             Vector3 vLpPos = Game.Instance.Rules.LocalPlayer.transform.position;
@@ -846,17 +846,17 @@ namespace LevelObjects
             yield return null;
 
             
-            Vector3 startPosition = new Vector3(vLpPos.x, vLpPos.y, vLpPos.z);
+            Vector3 startPosition = vLpPos;
             // After restoring, the player must travel more than 5 cells times 10 units, 50 units,
             // before the normal cell update is restarted.
-            float destination = iCameraSize * iCellSize;
+            float restartDistance = iCameraSize * iCellSize;
 
 
 
             while (true)
             {
                 Vector3 currentPosition = Game.Instance.Rules.LocalPlayer.transform.position;
-                if (Vector3.Distance(startPosition, currentPosition) > destination)
+                if (Vector3.Distance(startPosition, currentPosition) > restartDistance)
                 {
                     // Restarts the usual handling through the settings callback, which starts the
                     // update job again or disables everything.
@@ -909,7 +909,7 @@ namespace LevelObjects
             if (Core.Game.Instance.Rules == null) return;
             if (Core.Game.Instance.Rules.LocalPlayer == null) return;
 
-            int step = GetEnableStep;
+            int step = EnableStep;
             int currentStep = 0;
             Vector3 vLpPos = Core.Game.Instance.Rules.LocalPlayer.transform.position;
 

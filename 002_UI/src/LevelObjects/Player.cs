@@ -12,7 +12,7 @@ namespace LevelObjects
             if (Game.Instance.Rules != null)
             {
                 Game.Instance.Rules.OnCreatePlayer(this);
-                Game.Instance.Rules.OnCangePlayerTeam(this, Item.Team);
+                Game.Instance.Rules.OnChangePlayerTeam(this, Item.Team);
             }
         }
     }

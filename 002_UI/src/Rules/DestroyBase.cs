@@ -48,7 +48,7 @@ namespace Rules
 		/// </summary>
 		protected override void OnUpdate()
 		{
-			bool flag1Hurted = false;
+			bool ownBaseHurt = false;
 
 			if (Core.Game.Instance.Rules.LocalPlayer != null)
 			{
@@ -60,7 +60,7 @@ namespace Rules
 					m_blueFlagHpView.fillAmount = ((float)m_blueFlag.hp) / m_blueFlag.hpMax;
 
 					if (m_blueFlagHpView.fillAmount < oldValue)
-						flag1Hurted = true;
+						ownBaseHurt = true;
 				}
 				else
 				{
@@ -70,13 +70,13 @@ namespace Rules
 					m_blueFlagHpView.fillAmount = ((float)m_redFlag.hp) / m_redFlag.hpMax;
 
 					if (m_blueFlagHpView.fillAmount < oldValue)
-						flag1Hurted = true;
+						ownBaseHurt = true;
 				}
 			}
 
 			// A drop in own base fill raises the alert, at most once per 5 s, so steady damage
 			// does not retrigger sound and blink each frame.
-			if (flag1Hurted && Time.time - m_fOldAttackTime > 5.0f)
+			if (ownBaseHurt && Time.time - m_fOldAttackTime > 5.0f)
 			{
 				m_fOldAttackTime = Time.time;
 

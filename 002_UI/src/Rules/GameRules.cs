@@ -48,7 +48,7 @@ namespace Rules
             LocalPlayer = pl;
         }
 
-        public virtual void OnCangePlayerTeam(Player pl, int iNewTeam)
+        public virtual void OnChangePlayerTeam(Player pl, int iNewTeam)
         {
             MiniMap.SetTeam(iNewTeam);
             if (onChangeLocalPlayerTeam != null)

@@ -19,7 +19,7 @@ namespace UI.Arsenal
         public Color m_selectedCurrentValueColor;
         public Color m_fullCurrentValueColor;
 
-        static readonly float m_fillTime = 0.33f;
+        static readonly float s_fillTime = 0.33f;
 
         void Awake()
         {
@@ -113,11 +113,11 @@ namespace UI.Arsenal
         {
             progressImage.fillAmount = 0f;
 
-            float m_time = 0;
-            while (m_time < m_fillTime)
+            float elapsed = 0;
+            while (elapsed < s_fillTime)
             {
-                progressImage.fillAmount = Mathf.SmoothStep(0, finalValue, m_time / m_fillTime);
-                m_time += Time.smoothDeltaTime;
+                progressImage.fillAmount = Mathf.SmoothStep(0, finalValue, elapsed / s_fillTime);
+                elapsed += Time.smoothDeltaTime;
                 yield return null;
             }
         }

@@ -56,10 +56,10 @@ namespace Utils.Joystick
         protected override void Start()
         {
             base.Start();
-            Vector2 v2;
-            v2.x = PlayerPrefs.GetFloat("Joystick1." + m_strName + ".x", m_joystick.transform.localPosition.x);
-            v2.y = PlayerPrefs.GetFloat("Joystick1." + m_strName + ".y", m_joystick.transform.localPosition.y);
-            m_joystick.transform.localPosition = v2;
+            Vector2 savedPosition;
+            savedPosition.x = PlayerPrefs.GetFloat("Joystick1." + m_strName + ".x", m_joystick.transform.localPosition.x);
+            savedPosition.y = PlayerPrefs.GetFloat("Joystick1." + m_strName + ".y", m_joystick.transform.localPosition.y);
+            m_joystick.transform.localPosition = savedPosition;
         }
 
         public void Update()

@@ -32,7 +32,7 @@ namespace UI.Hangar.Equipment
         /// Server variable names for slot prices, read in this order into s_prices, so index k
         /// prices the purchase made when k+1 slots are owned.
         /// </summary>
-        static readonly List<string> s_slotNames = new List<string>
+        static readonly List<string> s_priceVariableNames = new List<string>
         {
             "ammo_slot_coins_price",
             "ammo_slot_money_price",
@@ -143,12 +143,12 @@ namespace UI.Hangar.Equipment
             var slots = Reseption.RcClient.Instance.Rc.VehicleEquipmentSlots[m_item.id.Value];
             // Hides the slots past the owned ones and the one buy slot; e.g. 1 owned slot gives
             // 4-1-1 = 2 hidden.
-            var deactivateSlot = Mathf.Clamp(c_slots - slots.Count - 1, 0, c_slots);
+            var hiddenSlotCount = Mathf.Clamp(c_slots - slots.Count - 1, 0, c_slots);
 
             // Views must exist before they are hidden, shown or selected, since every later step
             // indexes m_slots.
             CreateSlots();
-            DeactivateSlots(deactivateSlot);
+            DeactivateSlots(hiddenSlotCount);
             ActiveBuySlot(slots);
             ActiveEquipmentSlots(slots);
             // Falls back to slot 0 when the stored selection points past the slots this vehicle
@@ -180,7 +180,7 @@ namespace UI.Hangar.Equipment
 
                 Cl2Rc_GetServerVariables.SendRequest(
                     Reseption.RcClient.Instance.Rc,
-                    s_slotNames.ToArray(),
+                    s_priceVariableNames.ToArray(),
                     (handler, ret) =>
                     {
                         var h = handler as Cl2Rc_GetServerVariables.Handler;
@@ -190,9 +190,9 @@ namespace UI.Hangar.Equipment
                             // and then s_prices stays null and the wait never ends.
                             s_prices = new List<int>
                         {
-                            (int)h.Response.m_variables[s_slotNames[0]],
-                            (int)h.Response.m_variables[s_slotNames[1]],
-                            (int)h.Response.m_variables[s_slotNames[2]]
+                            (int)h.Response.m_variables[s_priceVariableNames[0]],
+                            (int)h.Response.m_variables[s_priceVariableNames[1]],
+                            (int)h.Response.m_variables[s_priceVariableNames[2]]
                         };
                         }
                     });
@@ -333,8 +333,8 @@ namespace UI.Hangar.Equipment
             var equipmentInfo = EquipmentController.GetEquipment(m_item.vehicle_id.Value);
             for (int i = 0; i < slots.Count; i++)
             {
-                var slot = slots[i];
-                var equipment = equipmentInfo.FindEquipment(slot);
+                var equipmentId = slots[i];
+                var equipment = equipmentInfo.FindEquipment(equipmentId);
                 var slotNumber = i;
                 m_slots[i].Show();
                 m_slots[i].ShowEquipment(equipment);
@@ -360,9 +360,9 @@ namespace UI.Hangar.Equipment
 
         public void UpdateSlots()
         {
-            foreach (var i in m_slots)
+            foreach (var slotView in m_slots)
             {
-                i.m_selectContent.gameObject.SetActive(false);
+                slotView.m_selectContent.gameObject.SetActive(false);
             }
 
             m_slots[SelectedSlot].m_selectContent.gameObject.SetActive(true);
@@ -417,9 +417,9 @@ namespace UI.Hangar.Equipment
 
         public void OnSelectSlot(int slotNumber)
         {
-            foreach (var i in m_slots)
+            foreach (var slotView in m_slots)
             {
-                i.m_selectContent.gameObject.SetActive(false);
+                slotView.m_selectContent.gameObject.SetActive(false);
             }
 
             m_slots[slotNumber].m_selectContent.gameObject.SetActive(true);
