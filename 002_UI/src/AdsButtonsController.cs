@@ -14,7 +14,7 @@ public class AdsButtonsController : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
-        if (!(gameObject.activeSelf))
+        if (!gameObject.activeSelf)
         {
             return;
         }

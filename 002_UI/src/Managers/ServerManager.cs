@@ -32,7 +32,7 @@ namespace Managers
 		/// <summary>Ping shown for a host that does not answer.</summary>
 		const int NO_ANSWER_PING = 999;
 
-		/// <summary>The start screen's regular region hosts (StartScreen.s_regularHosts).</summary>
+		/// <summary>The start screen's regular region hosts (StartScreen.m_regularHosts).</summary>
 		static readonly string[] s_regularHosts = { "region-one.example", "region-two.example" };
 
 		static ServerManager s_instance;

@@ -26,7 +26,7 @@ namespace UI
         {
             // The position set in the editor is the visible spot. Start moves the button to zero,
             // which is the hidden spot.
-            m_startPosition = new Vector2(m_adsButton.anchoredPosition.x, m_adsButton.anchoredPosition.y);
+            m_startPosition = m_adsButton.anchoredPosition;
         }
 
         private void Start()
@@ -51,10 +51,10 @@ namespace UI
 
             // Counts from 10 down to 0 inclusive, which gives 11 tries of 1.1 seconds each, about
             // 12 seconds at most.
-            var adsCountTrying = 10;
-            while (adsCountTrying >= 0)
+            var triesLeft = 10;
+            while (triesLeft >= 0)
             {
-                adsCountTrying--;
+                triesLeft--;
                 yield return new WaitForSeconds(1.1f);
                 if (!string.IsNullOrEmpty(token))
                 {

@@ -120,7 +120,7 @@ namespace UI
         public static UnityAction<int> onSelectSlot;
         #endregion
 
-        #region MyRegion
+        #region Unity Messages and Callbacks
 
         void Awake()
         {
@@ -235,13 +235,13 @@ namespace UI
 
         void SelectVehicle()
         {
-            var data = CurrentVehicleId;
+            var vehicleId = CurrentVehicleId;
 
             // A negative id means the slot is empty: the tank is hidden and upgrading is turned
             // off.
-            if (data >= 0)
+            if (vehicleId >= 0)
             {
-                m_vehicleChanger.ShowTank(data);
+                m_vehicleChanger.ShowTank(vehicleId);
 
                 m_upgradeButton.interactable = true;
             }

@@ -33,7 +33,7 @@ public class StartScreen : MonoBehaviour
 	public LoginPasswordView        m_loginPasswordPrefab;
 	public TextDialog 				m_textDialogPrefab;
 
-	private readonly HashSet<string> s_regularHosts = new HashSet<string> { "region-one.example", "region-two.example" };
+	private readonly HashSet<string> m_regularHosts = new HashSet<string> { "region-one.example", "region-two.example" };
 
     /// <summary>
     /// Способ логина
@@ -127,7 +127,7 @@ public class StartScreen : MonoBehaviour
 					m_connectFauledDlg.gameObject.SetActive(true);
 					// Moves the dialog to the end of its siblings so it is drawn above any modal
 					// window already open.
-					m_connectFauledDlg.transform.SetAsLastSibling();
+					m_connectFauledDlg.SetAsLastSibling();
 
 					yield break;
 				}
@@ -160,7 +160,7 @@ public class StartScreen : MonoBehaviour
 		}
 
 		m_connectFauledDlg.gameObject.SetActive(true);
-		m_connectFauledDlg.transform.SetAsLastSibling();
+		m_connectFauledDlg.SetAsLastSibling();
 	}
 
     /// <summary>
@@ -511,9 +511,9 @@ public class StartScreen : MonoBehaviour
 	    }
     }
 
-	private void SetConnectionState(bool connection)
+	private void SetConnectionState(bool connecting)
 	{
-		if(connection)
+		if(connecting)
 		{
 			// Only one connecting dialog is kept at a time. Repeated calls with true do not stack
 			// windows.

@@ -8,26 +8,26 @@ namespace Utils
         public List<GameObject> m_objects = new List<GameObject>();
         public List<string> m_names = new List<string>();
 
-        private Dictionary<string, GameObject> m_objectNames;
+        private Dictionary<string, GameObject> m_objectsByName;
 
-        private Dictionary<string, GameObject> ObjectNames
+        private Dictionary<string, GameObject> ObjectsByName
         {
             get
             {
-                if (m_objectNames == null)
+                if (m_objectsByName == null)
                 {
-                    m_objectNames = new Dictionary<string, GameObject>();
-                    for(int i = 0; i < m_names.Count; ++i) { m_objectNames.Add(m_names[i], m_objects[i]); }
+                    m_objectsByName = new Dictionary<string, GameObject>();
+                    for(int i = 0; i < m_names.Count; ++i) { m_objectsByName.Add(m_names[i], m_objects[i]); }
                 }
 
-                return m_objectNames;
+                return m_objectsByName;
             }
         }
 
         public T GetObjectComponent<T>(string name)
         {
             GameObject gObj;
-            if (ObjectNames.TryGetValue(name, out gObj)) { return gObj.GetComponent<T>(); }
+            if (ObjectsByName.TryGetValue(name, out gObj)) { return gObj.GetComponent<T>(); }
             return default(T);
         }
     }

@@ -60,8 +60,8 @@ namespace UI.ChooseServer
 				{
 					view.SetData(host);
 
-					// Registered before SetData's isOn can collide with others? No: SetData
-					// already ran, so the current HostArea entry starts on.
+					// SetData has already run, so the entry for the current HostArea starts
+					// switched on.
 					m_toggleGroup.RegisterToggle(view.m_toggleButton);
 					m_views.Add(view);
 					view.m_toggleButton.onValueChanged.AddListener(selected =>
@@ -79,10 +79,10 @@ namespace UI.ChooseServer
 				});
 		}
 
-		private void OnChangeServer(HostInfo value)
+		private void OnChangeServer(HostInfo host)
 		{
-			Debug.Log($"Choose server: {value.m_host}");
-			ServerManager.Instance.HostArea = value.m_host;
+			Debug.Log($"Choose server: {host.m_host}");
+			ServerManager.Instance.HostArea = host.m_host;
 		}
 
 		private void OnDisable()

@@ -36,12 +36,12 @@ namespace UI.Controls
 
 				currentElement.SetClickAction(() =>
 					{
-						foreach (var internalElement in m_elements)
+						foreach (var otherElement in m_elements)
 						{
-							if (internalElement == currentElement)
+							if (otherElement == currentElement)
 								continue;
 
-							internalElement.Close();
+							otherElement.Close();
 						}
 
 						currentElement.Open();

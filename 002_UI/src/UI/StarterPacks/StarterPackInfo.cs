@@ -111,8 +111,7 @@ namespace UI.StarterPacks
             Client.SendEventHit("InApp", "TryBuyStarterPack", "TryBuyStarterPack");
             m_windowMember.CloseWindow();
             Debug.Log("Starter pack in-app: " + m_pack.inapp_id.Value);
-            var inappId = m_pack.inapp_id.Value;
-            IAP.Instance.TryBuy(inappId);
+            IAP.Instance.TryBuy(m_pack.inapp_id.Value);
         }
 
         /// <summary>
