@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// J21: the shared wire library.
+	// The shared wire library.
 	public class CommonTests
 	{
 		private class EventDb : IEventDataDb

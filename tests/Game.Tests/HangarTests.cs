@@ -22,7 +22,7 @@ using SItemInfo = MMO.Common.Operations.SItemInfo;
 namespace Game.Tests
 {
 	/// <summary>
-	/// J6-J9: the options, the name change, the hangar and its equipment panel, on a client logged in
+	/// The options, the name change, the hangar and its equipment panel, on a client logged in
 	/// to the reception stand-in.
 	/// </summary>
 	public class HangarTests : ClientTest

@@ -28,7 +28,7 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-	// J16-J20: buttons, joysticks, a battle joined through the reception, level objects, effects.
+	// Buttons, joysticks, a battle joined through the reception, level objects, effects.
 	public class ObjectsTests : ClientTest
 	{
 		const string c_reception = "127.0.0.1:5255", c_game = "127.0.0.1:5256";
@@ -58,7 +58,7 @@ namespace Game.Tests
 			base.Dispose();
 		}
 
-		// J16: the account has 100 coins (golds) and 10000 cubes (money); a negative price is in cubes.
+		// The account has 100 coins (golds) and 10000 cubes (money); a negative price is in cubes.
 		[Fact]
 		public void BuyButtonChecksTheBalanceAtTheClick_SupportMailsFromTheDevice()
 		{
@@ -89,7 +89,6 @@ namespace Game.Tests
 			Assert.DoesNotContain("+", Application.lastOpenedURL);
 		}
 
-		// J16
 		[Fact]
 		public void ButtonAnimationsAndTheAccordion()
 		{
@@ -172,7 +171,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { 0f, 0f, 0f }, click(1));
 		}
 
-		// J17: slot 0 holds the Scout (with a tower), slot 1 the Howitzer (without).
+		// Slot 0 holds the Scout (with a tower), slot 1 the Howitzer (without).
 		[Fact]
 		public void PanelTakesTheTowerOrNonTowerJoystick_JoystickValuesFollowThePointer()
 		{
@@ -195,13 +194,13 @@ namespace Game.Tests
 			Input.mousePosition = new Vector3(150, 100, 0);
 			stick.OnPointerDown(pointer);
 			Step();
-			Assert.Equal(new Vector4(0.5f, 0, 0, 0), Joystick.GetValue("J17"));
+			Assert.Equal(new Vector4(0.5f, 0, 0, 0), Joystick.GetValue("Move"));
 			Input.mousePosition = new Vector3(105, 100, 0);
 			Step();
-			Assert.Equal(new Vector4(0.5f, 0, 1, 0), Joystick.GetValue("J17"));
+			Assert.Equal(new Vector4(0.5f, 0, 1, 0), Joystick.GetValue("Move"));
 			stick.OnPointerUp(pointer);
 			Step();
-			Assert.Equal(Vector4.zero, Joystick.GetValue("J17"));
+			Assert.Equal(Vector4.zero, Joystick.GetValue("Move"));
 			Assert.Equal(Vector3.zero, stick.m_stick.transform.localPosition);
 
 			// A tap panel follows its own finger's touch, wherever it stands in the touch list.
@@ -213,7 +212,7 @@ namespace Game.Tests
 			Assert.Equal(new Vector4(30, 40, 1, -1), Joystick.GetValue("tap"));
 		}
 
-		// J18: from the reception's Rc2Cl_JoinGame through the game server back to the hangar.
+		// From the reception's Rc2Cl_JoinGame through the game server back to the hangar.
 		[Fact]
 		public void BattleJoinedThroughTheReception_ReportsAKill_EndsInTheHangar()
 		{
@@ -256,7 +255,7 @@ namespace Game.Tests
 			Assert.True(Rc.IsConnected);
 		}
 
-		// J18: the AI's name is a text key ("Player" in English); ten kills in a row ask for the
+		// The AI's name is a text key ("Player" in English); ten kills in a row ask for the
 		// achievement, a death resets the count.
 		[Fact]
 		public void Kills_ReachTheRulesWithAiNamesLocalised_TenInARowAskForTheAchievement()
@@ -312,7 +311,6 @@ namespace Game.Tests
 			public override void Exit() { m_steps.Add(m_name + "-"); }
 		}
 
-		// J19
 		[Fact]
 		public void BulletsMinesDropsRadarZonesAndSceneryInABattle()
 		{
@@ -392,7 +390,6 @@ namespace Game.Tests
 			Assert.False(ring.gameObject.activeSelf);
 		}
 
-		// J20
 		[Fact]
 		public void EffectsRotateAndDestructThemselves_KeeperFindsObjectsByName()
 		{
@@ -505,7 +502,7 @@ namespace Game.Tests
 			area.localPosition = new Vector3(100, 100, 0);
 			Joystick stick = area.gameObject.AddComponent<Joystick>();
 			stick.m_stick = Add<RectTransform>(area).gameObject.AddComponent<Image>();
-			stick.m_name = "J17";
+			stick.m_name = "Move";
 			stick.m_bReturn = true;
 			stick.m_ZThreshold = 0.2f;
 			return stick;

@@ -27,7 +27,7 @@ using OperationData = MMO.Common.Operations.OperationData;
 
 namespace Game.Tests
 {
-	/// <summary>Offers, invitations and cards of the hangar (jobs J10-J15), logged in to the reception stand-in.</summary>
+	/// <summary>Offers, invitations and cards of the hangar, logged in to the reception stand-in.</summary>
 	public class OffersTests : ClientTest
 	{
 		const string Address = "127.0.0.1:5065";

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Issue 5: the reception connection (RcClient, Rc, the operations) against the reception stand-in.
+	// The reception connection (RcClient, Rc, the operations) against the reception stand-in.
 	public class ReceptionTests : ClientTest
 	{
 		private const string c_address = "127.0.0.1:5055";

@@ -23,7 +23,7 @@ using Object = UnityEngine.Object;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The client's start (jobs J1 to J5): the first scene as examples/Start builds it, against the
+	/// The client's start: the first scene as examples/Start builds it, against the
 	/// reception stand-in and the web stand-in (reached as the HTTP proxy).
 	/// </summary>
 	public class StartTests : ClientTest
@@ -167,7 +167,7 @@ namespace Game.Tests
 			Assert.True(Run(() => start.m_loginFauled.gameObject.activeSelf));
 			Assert.False(start.m_message.gameObject.activeSelf);
 
-			// J2: the web server refuses the connection.
+			// The web server refuses the connection.
 			int port = s_web.Port;
 			s_web.Stop();
 			try
