@@ -26,14 +26,14 @@ namespace UI
 			// and any unmatched language falls back to English.
 			if (data.m_language == 0)
 			{
-				int language = (int)ELanguage.English;
+				ELanguage language = ELanguage.English;
 				switch (Application.systemLanguage)
 				{
 				   case SystemLanguage.Russian:
 				   case SystemLanguage.Slovenian:
 				   case SystemLanguage.Belarusian:
 				   case SystemLanguage.Ukrainian:
-					  language = (int) ELanguage.Russian;
+					  language = ELanguage.Russian;
 					  break;
 				}
 
